@@ -1,0 +1,25 @@
+using DataBaseLib;
+
+namespace GameLogic
+{
+    public class StartSettings
+    {
+        public readonly Index1<LevelSet> LevelIndex;
+        public readonly PuzzleType PuzzleType;
+        public readonly int Row;
+        public readonly int Column;
+
+        protected StartSettings(
+            int row,
+            int column,
+            PuzzleType puzzleType,
+            Index1<LevelSet> levelIndex)
+        {
+            Row = row;
+            Column = column;
+            PuzzleType = puzzleType;
+
+            LevelIndex = levelIndex;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameLogic
+{
+    public abstract class ResultAbmOperation<T> : AbmOperation
+    {
+        public abstract T GetResult();
+    }
+}

@@ -1,0 +1,16 @@
+using DataBaseLib;
+
+namespace GameLogic
+{
+    public class Puzzle4StartSettings : StartSettings
+    {
+        public readonly int Hole;
+        public readonly int Iteration;
+
+        public Puzzle4StartSettings(int hole, int iteration, int row, int column, Index1<LevelSet> levelIndex) : base(row, column, PuzzleType.Puzzle4, levelIndex)
+        {
+            Hole = hole;
+            Iteration = iteration;
+        }
+    }
+}

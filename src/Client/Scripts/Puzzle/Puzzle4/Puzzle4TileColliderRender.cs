@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace GameLogic
+{
+    public class Puzzle4TileColliderRender : IPuzzleTileRender
+    {
+        public readonly Index2<RealCoord> RealPosition;
+
+        public GameObject GameObject { get; private set; }
+
+        public Vector3 CurrentPosition { get; private set; }
+
+        public Quaternion CurrentRotation { get; private set; }
+
+        public Vector3 CurrentScale { get; private set; }
+
+        public Puzzle4TileColliderRender(Index2<RealCoord> realPosition, GameObject puzzleGameObject)
+        {
+            RealPosition = realPosition;
+
+            GameObject = RenderHelper.CreateGameObject("Puzzle/PuzzleTileColliderPref");
+            GameObject.transform.SetParent(puzzleGameObject.transform);
+            GameObject.transform.localScale = RenderHelper.FloatToScale(1);
+            CurrentScale = RenderHelper.FloatToScale(1);
+
+            GameObject.name = string.Format("TileCollider_{0}_{1}", RealPosition.Value1, RealPosition.Value2);
+            CurrentPosition = PuzzleHelper.GetPositionLocal(realPosition, 0);
+            GameObject.transform.localPosition = CurrentPosition;
+            CurrentRotation = Quaternion.identity;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace GameLogic
+{
+    public abstract class LevelMenuFxProcessRender : FxProcessRender
+    {
+        protected readonly ILevelMenuFxController LevelMenuFxController;
+
+        protected LevelMenuFxProcessRender(ILevelMenuFxController levelMenuFxController, FxProcess stateFxProcess)
+            : base(stateFxProcess)
+        {
+            LevelMenuFxController = levelMenuFxController;
+        }
+    }
+}

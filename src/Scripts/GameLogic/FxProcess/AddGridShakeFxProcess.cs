@@ -1,0 +1,8 @@
+namespace GameLogic
+{
+    public class AddGridShakeFxProcess : FxProcess
+    {
+        public AddGridShakeFxProcess() 
+            : base(GroupType.GridShake) { }
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameLogic
+{
+    public class FireworksFxProcess : FxProcess
+    {
+        public FireworksFxProcess() :
+            base(GroupType.FinishGame)
+        { }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameLogic
+{
+    public class GameLoseFxProcess : FxProcess
+    {
+        public GameLoseFxProcess() : base(GroupType.FinishGame) { }
+    }
+}

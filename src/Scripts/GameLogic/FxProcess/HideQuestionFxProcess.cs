@@ -1,0 +1,9 @@
+namespace GameLogic
+{
+    public class HideQuestionFxProcess : FxProcess
+    {
+        public HideQuestionFxProcess() :
+            base(GroupType.FinishGame)
+        { }
+    }
+}

@@ -1,0 +1,10 @@
+namespace GameLogic
+{
+	public class HideShopPanelFxProcess : FxProcess
+	{
+		public HideShopPanelFxProcess()
+			: base(GroupType.Shop)
+		{
+		}
+	}
+}

@@ -1,0 +1,42 @@
+namespace GameLogic {
+	public enum WebRequestType {
+		Get,
+		Post,
+	}
+
+	public enum SublevelType {
+		Main,
+		Bonus,
+		Puzzle,
+	}
+
+	public enum SublevelStateType {
+		Locked,
+		Unlocked,
+		Completed,
+	}
+
+	public enum SteamStateType {
+		Idle,
+		WaitRequestCurrentStats,
+		WaitStoreStats,
+	}
+
+	public enum MoveResultType {
+		Unable = 0,
+		Ok = 1,
+		Mistake = 2,
+	}
+
+	public enum MusicType {
+		None,
+		Menu,
+		Gameplay,
+	}
+
+	public enum PositionModificatorType {
+		Wave,
+		Impact,
+	}
+
+} // namespace GameLogic

@@ -1,0 +1,8 @@
+namespace GameLogic
+{
+    public class ItemSet : SetInfo1<ItemSet>
+    {
+        public ItemSet() : base(24, 0)
+        {}
+    }
+}
