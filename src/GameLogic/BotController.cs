@@ -540,7 +540,7 @@ namespace GameLogic
         }
     }
 
-    public struct Array1<TSetInfo, TValue> : IArray<Index1<TSetInfo>, TValue> where TSetInfo : SetInfo1<TSetInfo>
+    public struct Array1<TSetInfo, TValue> : IArray<Index1<TSetInfo>, TValue>, IEnumerable<TValue> where TSetInfo : SetInfo1<TSetInfo>
     {
         public readonly TSetInfo SetInfo;
         private readonly TValue[] Array;
@@ -596,7 +596,7 @@ namespace GameLogic
         }
     }
 
-    public struct Array2<TSetInfo, TValue> : IArray<Index2<TSetInfo>, TValue> where TSetInfo : SetInfo2<TSetInfo>
+    public struct Array2<TSetInfo, TValue> : IArray<Index2<TSetInfo>, TValue>, IEnumerable<TValue> where TSetInfo : SetInfo2<TSetInfo>
     {
         public readonly TSetInfo SetInfo;
         private readonly TValue[,] Array;

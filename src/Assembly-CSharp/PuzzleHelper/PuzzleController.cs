@@ -185,7 +185,7 @@ namespace GameLogic
 
             ZtmlPanelGui.SetVisible(true);
 
-            DataBaseLib.SoundManager.Instance.Play(SoundType.PuzzleWin2);
+            SoundManager.Instance.Play(SoundType.PuzzleWin2);
 
             FxController.Execute(Progress.OnCompletePanelClick());
         }

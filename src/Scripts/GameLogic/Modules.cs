@@ -14,12 +14,7 @@ namespace GameLogic {
 		Locked,
 		Unlocked,
 		Completed,
-	}
-
-	public enum SteamStateType {
-		Idle,
-		WaitRequestCurrentStats,
-		WaitStoreStats,
+		Hidden,
 	}
 
 	public enum MoveResultType {

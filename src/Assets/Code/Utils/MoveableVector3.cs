@@ -30,7 +30,7 @@ namespace Utils
             PositionZ.OnUpdate(elapse);
         }
 
-        public void MoveWithConstTime(Vector3 position, float speed, Func<float, float> func, bool skipProcess)
+        public void MoveWithConstTime(Vector3 position, float speed, Func<float, float> func, bool skipProcess = false)
         {
             PositionX.MoveToWithConstTime(position.x, speed, func, skipProcess);
             PositionY.MoveToWithConstTime(position.y, speed, func, skipProcess);
@@ -51,7 +51,7 @@ namespace Utils
         }
 
         public void MoveWithConstTime(Vector3 position, Vector3 imp, float speed, Func<float, float> func,
-            bool skipProcess)
+            bool skipProcess = false)
         {
             Imp = imp;
             MoveWithConstTime(position, speed, func, skipProcess);

@@ -72,6 +72,11 @@ namespace GameLogic
             this.MosaicController = mosaicController;
         }
 
+		public override void Execute(FxProcess fxProcess)
+		{
+			throw new System.NotSupportedException();
+		}
+
 		public override FxProcessRender GetFxProcessRender(FxProcess fxProcess)
 		{
             if (fxProcess is EmptyFxProcess)

@@ -25,13 +25,13 @@ namespace GameLogic {
                 foreach (var pair in list.List) {
                     GridManager.Move(pair.Key, pair.Value);
                 }
-                DataBaseLib.SoundManager.Instance.Play(DataBaseLib.SoundType.PuzzleMove);
+                SoundManager.Instance.Play(DataBaseLib.SoundType.PuzzleMove);
             } else if (fxProcess is Puzzle6MoveRowFxProcess) {
                 var list = fxProcess as Puzzle6MoveRowFxProcess;
                 foreach (var pair in list.List) {
                     GridManager.Move(pair.Key, pair.Value);
                 }
-                DataBaseLib.SoundManager.Instance.Play(DataBaseLib.SoundType.PuzzleMove);
+                SoundManager.Instance.Play(DataBaseLib.SoundType.PuzzleMove);
             } else {
                 throw new Exception(string.Format("Unknown stateFxProcess {0}", Utils.Helper.Envelope(fxProcess.GetType().Name)));
             }

@@ -57,7 +57,7 @@ namespace GameLogic
                 dict.Add(LockStatusVisualParam, (int)LockStatusVisual);
             } else {
                 dict.Add(LevelIndexParam, LevelIndex, MiniJsonHelper.SerializeType<Index1<LevelSet>>);
-                dict.Add(ShowedQuestionListParam, ShowedQuestionList, MiniJsonHelper.SerializeList(MiniJsonHelper.SerializeType<Index1<QuestionSet>>));
+                dict.Add(ShowedQuestionListParam, ShowedQuestionList, MiniJsonHelper.SerializeList<Index1<QuestionSet>, Dictionary<string, object>>(MiniJsonHelper.SerializeType<Index1<QuestionSet>>));
 
                 dict.Add(LockStatusLogicParam, (int)LockStatusLogic);
                 dict.Add(LockStatusVisualParam, (int)LockStatusVisual);

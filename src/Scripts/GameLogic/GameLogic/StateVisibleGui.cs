@@ -6,7 +6,7 @@ namespace GameLogic
 		public readonly bool LeftArrowButton;
 		public readonly bool RightArrowButton;
 
-		public StateVisibleGui(bool closeButton, bool leftArrowButton, bool rightArrowButton)
+		public StateVisibleGui(bool closeButton = false, bool leftArrowButton = false, bool rightArrowButton = false)
 		{
 			CloseButton = closeButton;
 			LeftArrowButton = leftArrowButton;

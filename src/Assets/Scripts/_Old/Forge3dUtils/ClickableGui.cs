@@ -35,7 +35,7 @@ namespace GameLogic
             TextGui.SetText(text);
         }
 
-        public virtual void SetClickAction(UnityAction action, SoundType positiveSoundType)
+        public virtual void SetClickAction(UnityAction action, SoundType positiveSoundType = SoundType.ButtonClick)
         {
             AddListener(() =>
             {

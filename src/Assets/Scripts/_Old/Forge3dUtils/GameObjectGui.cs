@@ -210,7 +210,7 @@ namespace  GameLogic
         public XVector2<RealScreenSpace> GetPositionReal()
         {
             var vector3 = RectTransformComponent.position;
-            var canvas = GameObject.GetComponentInParent<Canvas>();
+            var canvas = GameObject.GetComponentInParent<UnityEngine.Canvas>();
             var mode = canvas.renderMode;
             switch (mode)
             {

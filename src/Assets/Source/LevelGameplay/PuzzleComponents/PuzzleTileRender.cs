@@ -3,14 +3,6 @@ using Utils;
 
 namespace GameLogic
 {
-    public interface IPuzzleTileRender
-    {
-        GameObject GameObject { get; }
-        Vector3 CurrentPosition { get; }
-        Quaternion CurrentRotation { get; }
-        Vector3 CurrentScale { get; }
-    }
-
     public class PuzzleTileRender : IPuzzleTileRender
     {
         public Index2<RightCoord> RightCoord;

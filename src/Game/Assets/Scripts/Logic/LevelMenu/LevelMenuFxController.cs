@@ -34,6 +34,11 @@ namespace GameLogic
         public LevelMenuSceneHierarchy LevelMenuSceneHierarchy { get; set; }
         public AchievementPanelGui AchievementPanelGui { get; set; }
 
+        public override void Execute(FxProcess fxProcess)
+        {
+            throw new NotSupportedException();
+        }
+
         public override FxProcessRender GetFxProcessRender(FxProcess fxProcess)
         {
             if (fxProcess is ShowMainLevelsCompleteFxProcess)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DataBaseLib;
+using Utils;
 
 namespace GameLogic
 {

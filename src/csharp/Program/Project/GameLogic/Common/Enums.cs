@@ -44,6 +44,8 @@ namespace GameLogic
 		Normal = 1,
 		Expert = 2,
 		Easy = 3,
+		Undef = Unsellected,
+		Story = Normal,
 	}
 
 	public enum LineType
@@ -58,6 +60,8 @@ namespace GameLogic
 		LockedByLevel = 1,
 		LockedByPurchase = 2,
 		LockedTemporary = 3,
+		Unlocked = None,
+		Locked = LockedByLevel,
 	}
 
 	public enum LogMessageType

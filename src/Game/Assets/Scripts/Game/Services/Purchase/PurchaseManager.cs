@@ -7,5 +7,10 @@ namespace GameLogic
         public PurchaseManager()
         {
         }
+
+        public bool IsInitialized() => Billing.Store.IsInitialized;
+        public string GetPurchasePrice(string productId) => Billing.Store.GetPrice(productId);
+        public void BuyProductId(string productId, System.Action<bool> onResult) => Billing.Store.Buy(productId, onResult);
+        public void RestorePurchases() => Billing.Store.Restore();
     }
 }

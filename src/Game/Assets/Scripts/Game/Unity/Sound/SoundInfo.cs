@@ -11,7 +11,7 @@ namespace GameLogic
         public readonly bool OneInstance;
         public AudioClip[] AudioClipList;
 
-        public SoundInfo(SoundType soundType, float selfVolume, bool loop, bool oneInstance, AudioClip[] audioClipList)
+        public SoundInfo(SoundType soundType, float selfVolume, bool loop, bool oneInstance, params AudioClip[] audioClipList)
         {
             SoundType = soundType;
             SelfVolume = selfVolume;

@@ -1,0 +1,37 @@
+namespace DataBaseLib
+{
+    public enum BonusType
+    {
+        None,
+        AllColor,
+        Area,
+        Arrow,
+        Blast,
+        Chest,
+        Column,
+        Compass,
+        Crate,
+        DotVisibility1,
+        Empty,
+        Eye,
+        Fill,
+        FillDiagonal,
+        FourTail,
+        Full,
+        Hint1,
+        HotSpot,
+        Life,
+        LifeSaver1,
+        Line,
+        ManualCheck1,
+        MinusLine,
+        Money,
+        Nothing,
+        Radius,
+        Soloution1,
+        UpgradeAreaEnable,
+        UpgradeBlastEnable,
+        UpgradeFillEnable,
+        UpgradeHintFree,
+    }
+}

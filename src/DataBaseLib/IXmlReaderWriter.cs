@@ -1,0 +1,9 @@
+using System.Xml;
+
+namespace DataBaseLib
+{
+    public interface IXmlReaderWriter
+    {
+        void ReadXml(XmlElement element);
+    }
+}

@@ -1,0 +1,10 @@
+namespace DataBaseLib
+{
+    public enum ItemType
+    {
+        FindHiddenCount,
+        MaxLifeCount,
+        StartAreaBonus,
+        StartBlastBonus,
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace GameLogic
+{
+    public interface IShuffleable
+    {
+        void Shuffle(Random random);
+    }
+}

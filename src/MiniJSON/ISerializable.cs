@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace MiniJSON
+{
+    public interface ISerializable
+    {
+        void Serialize(Dictionary<string, object> dict);
+    }
+}

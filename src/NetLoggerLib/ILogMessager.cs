@@ -1,0 +1,6 @@
+namespace NetLoggerLib
+{
+    public interface ILogMessager
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace NetLoggerLib
+{
+    public class NetLoggerClient
+    {
+        public interface IListener
+        {
+            void OnInit(int clientId);
+            void OnInitError();
+        }
+    }
+}

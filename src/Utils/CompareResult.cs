@@ -1,0 +1,11 @@
+namespace Utils
+{
+    public enum CompareResult
+    {
+        LessThan,
+        Equal,
+        GreedThan,
+        NotComparable,
+        Equals = Equal,
+    }
+}

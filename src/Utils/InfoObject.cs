@@ -1,0 +1,6 @@
+namespace Utils
+{
+    public abstract class InfoObject
+    {
+    }
+}

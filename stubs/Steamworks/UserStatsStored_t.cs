@@ -1,0 +1,7 @@
+// Stand-in for Steamworks.NET (no Steam client here).
+namespace Steamworks
+{
+    public struct UserStatsStored_t
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for Unity's UnityEngine.Cursor.
+namespace UnityEngine
+{
+    public static class Cursor
+    {
+        public static bool visible { get; set; } = true;
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for Unity's UnityEngine.TextAsset: a text file's contents.
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        public TextAsset(string text)
+        {
+            this.text = text;
+        }
+
+        public string text { get; private set; }
+    }
+}

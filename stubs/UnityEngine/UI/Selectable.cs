@@ -1,0 +1,12 @@
+// Stand-in for Unity's UnityEngine.UI.Selectable: interactable flag and selection.
+namespace UnityEngine.UI
+{
+    public class Selectable : Behaviour
+    {
+        public bool interactable { get; set; } = true;
+
+        public void Select()
+        {
+        }
+    }
+}
