@@ -23,15 +23,5 @@ namespace UnityEngine
             this.b = b;
             a = 1f;
         }
-
-        public static Color white
-        {
-            get { return new Color(1f, 1f, 1f, 1f); }
-        }
-
-        public override string ToString()
-        {
-            return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public const float PI = MathF.PI;
         public const float Deg2Rad = MathF.PI / 180f;
-        public const float Rad2Deg = 180f / MathF.PI;
 
         public static float Abs(float f)
         {
@@ -32,26 +31,6 @@ namespace UnityEngine
         public static float Exp(float power)
         {
             return MathF.Exp(power);
-        }
-
-        public static float Sqrt(float f)
-        {
-            return MathF.Sqrt(f);
-        }
-
-        public static float Min(float a, float b)
-        {
-            return a < b ? a : b;
-        }
-
-        public static float Max(float a, float b)
-        {
-            return a > b ? a : b;
-        }
-
-        public static float Clamp(float value, float min, float max)
-        {
-            return value < min ? min : value > max ? max : value;
         }
     }
 }

@@ -10,11 +10,6 @@ namespace UnityEngine
         public float m20, m21, m22, m23;
         public float m30, m31, m32, m33;
 
-        public static Matrix4x4 identity
-        {
-            get { return new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f }; }
-        }
-
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
             float x = q.x, y = q.y, z = q.z, w = q.w;
@@ -93,11 +88,6 @@ namespace UnityEngine
         {
             var v = this * new Vector4(p.x, p.y, p.z, 1f);
             return new Vector3(v.x, v.y, v.z) / v.w;
-        }
-
-        public Vector3 MultiplyPoint3x4(Vector3 p)
-        {
-            return this * new Vector4(p.x, p.y, p.z, 1f);
         }
 
         public Vector3 MultiplyVector(Vector3 v)

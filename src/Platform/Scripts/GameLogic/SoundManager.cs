@@ -218,7 +218,10 @@ namespace GameLogic
 
         private AudioSourceInfo Play(SoundType type, Transform transform)
         {
-            SoundInfo soundInfo = SoundDictionary[type];
+            if (!SoundDictionary.TryGetValue(type, out SoundInfo soundInfo))
+            {
+                return null;
+            }
             AudioClip audioClip = soundInfo.AudioClipList.First();
             bool oneInstance = soundInfo.OneInstance;
             int priority = 1;
