@@ -51,6 +51,7 @@ static class Program
             case "click": if (!Host.Click(rest)) Console.WriteLine("not interactable: " + rest); Frames(1); break;
             case "gui": if (!GUI.PressButton(rest)) Console.WriteLine("no gui button: " + rest); Frames(1); break;
             case "type": Host.EndEdit(word, tail); Frames(1); break;
+            case "guitext": GUI.SetTextField(int.Parse(word), tail); Frames(1); break;
             case "mouse": Host.SetMousePosition(float.Parse(word), float.Parse(tail)); Frames(1); break;
             case "down": Host.SetMouseButton(int.Parse(word), true); Frames(1); break;
             case "up": Host.SetMouseButton(int.Parse(word), false); Frames(1); break;
@@ -60,6 +61,7 @@ static class Program
                 Host.SetMouseButton(0, true); Frames(1);
                 Host.SetMouseButton(0, false); Frames(1);
                 break;
+            case "trigger": Host.Trigger(word, Enum.Parse<UnityEngine.EventSystems.EventTriggerType>(tail, true)); Frames(1); break;
             case "key":
                 KeyCode key = Enum.Parse<KeyCode>(word, true);
                 Host.SetKey(key, true); Frames(1);

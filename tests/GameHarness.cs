@@ -34,6 +34,13 @@ namespace Tests
             new GameObject("MainMono").AddComponent<MainMono>().StartGame = true;
         }
 
+        // As above, with assetsPath (e.g. a copy of the build's Assets/) as Application.dataPath.
+        public GameHarness(string dataPath, string assetsPath) : this(dataPath)
+        {
+            Host.Reset(DataPath, assetsPath);
+            new GameObject("MainMono").AddComponent<MainMono>().StartGame = true;
+        }
+
         public string Scene => SceneManager.GetActiveScene().name;
 
         public void Frames(int count) => Host.Run(count);
@@ -66,6 +73,13 @@ namespace Tests
         {
             Host.EndEdit(path, text);
             Host.Step();
+        }
+
+        // Ends this run and starts the game again on the same data folder, as a second run of the player.
+        public GameHarness Restart()
+        {
+            Host.Quit();
+            return new GameHarness(DataPath);
         }
 
         public void Dispose()

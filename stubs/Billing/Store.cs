@@ -10,7 +10,7 @@ namespace Billing
 
         private static readonly HashSet<string> PaidProducts = new HashSet<string>();
 
-        public static bool IsInitialized => true;
+        public static bool IsInitialized { get; private set; } = true;
 
         public static string GetPrice(string productId)
         {
@@ -32,6 +32,19 @@ namespace Billing
         public static void SetPaidForTest(string productId)
         {
             PaidProducts.Add(productId);
+        }
+
+        // Only a test's own call leaves the store uninitialised (no connection to it).
+        public static void SetUninitializedForTest()
+        {
+            IsInitialized = false;
+        }
+
+        // A test's call back to the start: initialised, nothing paid.
+        public static void ResetForTest()
+        {
+            IsInitialized = true;
+            PaidProducts.Clear();
         }
     }
 }

@@ -198,10 +198,16 @@ namespace UnityEngine
             Input.SetHeld(key, held);
         }
 
-        // The active scene object at PATH (Root/Child/...), or null.
+        // The active scene object at PATH (Root/Child/...), or null; "PATH#n" picks the n-th (from 0) of same-named objects.
         public static GameObject Find(string path)
         {
-            return objects.FirstOrDefault(o => !o.destroyed && o.activeInHierarchy && o.transform.Path() == path);
+            var hash = path.LastIndexOf('#');
+            var nth = 0;
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth))
+            {
+                path = path.Substring(0, hash);
+            }
+            return objects.Where(o => !o.destroyed && o.activeInHierarchy && o.transform.Path() == path).Skip(nth).FirstOrDefault();
         }
 
         static GameObject Require(string path)

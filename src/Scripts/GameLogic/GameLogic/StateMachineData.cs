@@ -68,6 +68,7 @@ namespace GameLogic
 			CursorManager.OnUpdate(elapse);
 			SoundManagerOnUpdate(elapse);
 			PlatformController.OnUpdate();
+			PromoService.Instance.OnUpdate();
 		}
 
 		public void OnFrameEnd()

@@ -35,7 +35,7 @@ namespace GameLogic
             LoadDataBaseBundle(DataBase.ItemTable, AssetBundleManager.AssetType.Database, "item_table");
             LoadDataBaseBundle(DataBase.PuzzleTable, AssetBundleManager.AssetType.Database, "puzzle_table");
 
-            var levelDataResourceLoader = new AssetBundleResourceLoader(AssetBundleManager, AssetBundleManager.AssetType.LevelDataBase);
+            var levelDataResourceLoader = new AlternativeResourceLoader(new SystemResourceLoader(Application.streamingAssetsPath + "/Bundles/" + applicationConfig.LevelDataBaseBundle + "/"), new AssetBundleResourceLoader(AssetBundleManager, AssetBundleManager.AssetType.LevelDataBase));
             PaletteData = new PaletteData(levelDataResourceLoader, "palette.txt");
             LevelDataBase = new LevelDataBase(levelDataResourceLoader, string.Empty);
 

@@ -69,6 +69,7 @@ namespace GameLogic
             Random = new Random();
             LevelData = levelData;
             LevelNumber = levelNumber;
+            foreach (var type in SetInfoHelper.StoreBonusType) bonusLevelType.TryAdd(type, BonusLevelType.Level1);
             LifeBonusLevelType = bonusLevelType[BonusType.Life];
             int totalBonusFillTimeSecond = GameplayHelper.GetTotalBonusFillTimeSecond(gameplayMode);
             BonusState.Add(BonusType.Eye, new BonusState(BonusType.Eye, bonusLevelType[BonusType.Eye], 0, totalBonusFillTimeSecond));
@@ -879,7 +880,7 @@ namespace GameLogic
                 }
                 CellOpened.Set(cellCoord, true);
                 AddRefreshFxProcess(cellCoord, moveResult, timeoutFxProcess);
-                return new CellMoveInfo(LevelChangeset.SetColor(cellCoord), timeoutFxProcess, true);
+                return new CellMoveInfo(LevelChangeset.SetColor(cellCoord, colorIndex), timeoutFxProcess, true);
             }
             MakeMistake(cellCoord, moveResult, timeoutFxProcess);
             var colorProgressList2 = ColorProgressList;
@@ -913,7 +914,7 @@ namespace GameLogic
             MakeMistake(cellCoord, moveResult, timeoutFxProcess);
             CellOpened.Set(cellCoord, true);
             AddRefreshFxProcess(cellCoord, moveResult, timeoutFxProcess);
-            return new CellMoveInfo(LevelChangeset.SetColor(cellCoord), timeoutFxProcess, false);
+            return new CellMoveInfo(LevelChangeset.SetColor(cellCoord, trueColorIndex), timeoutFxProcess, false);
         }
 
         private void MakeMistake(Index2<LevelGrid> cellCoord, MoveResult result, FxProcess fxProcess)
