@@ -49,7 +49,7 @@ static class Program
             case "quit": return false;
             case "frames": Frames(int.Parse(word)); break;
             case "click": if (!Host.Click(rest)) Console.WriteLine("not interactable: " + rest); Frames(1); break;
-            case "gui": if (!GUI.PressButton(rest)) Console.WriteLine("no gui button: " + rest); Frames(1); break;
+            case "gui": if (!GUI.PressButton(GUI.Controls.Find(c => c.Kind == "Button" && string.Join(" ", c.Text.Split(' ', StringSplitOptions.RemoveEmptyEntries)) == rest).Text ?? rest)) Console.WriteLine("no gui button: " + rest); Frames(1); break;
             case "type": Host.EndEdit(word, tail); Frames(1); break;
             case "guitext": GUI.SetTextField(int.Parse(word), tail); Frames(1); break;
             case "mouse": Host.SetMousePosition(float.Parse(word), float.Parse(tail)); Frames(1); break;

@@ -20,7 +20,6 @@ namespace DataBaseLib
         LifeSaver1,
         Line,
         ManualCheck1,
-        MinusLine,
         Money,
         Radius,
         Soloution1,
@@ -28,10 +27,11 @@ namespace DataBaseLib
         UpgradeBlastEnable,
         UpgradeFillEnable,
         UpgradeHintFree,
-        // Other names the game's code gives to no bonus, the life and the coin bonus (MosaicController, MosaicFxController, MosaicRightPanelGui).
+        // Other names the game's code gives to no bonus, the life and the coin bonus (MosaicController, MosaicFxController, MosaicRightPanelGui, BonusFxObject).
         Empty = None,
         Nothing = None,
         Full = Life,
+        MinusLine = Life,
         Chest = Money,
         Crate = Money,
     }

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public class GUI
     {
-        private static readonly List<string> Presses = new List<string>();
+        private static readonly List<(string, int)> Presses = new List<(string, int)>();
         private static readonly Dictionary<int, string> Texts = new Dictionary<int, string>();
         private static int TextFieldIndex;
 
@@ -35,14 +35,21 @@ namespace UnityEngine
             Texts.Clear();
         }
 
-        // Queues a press of the button with this caption for the next pass; false if the last pass drew no such button.
+        // Queues a press of the button with this caption for the next pass ("CAPTION#n": the n-th, from 0, of that
+        // caption); false if the last pass drew no such button.
         public static bool PressButton(string caption)
         {
-            if (!Controls.Contains(("Button", caption)))
+            var hash = caption.LastIndexOf('#');
+            var nth = 0;
+            if (!Controls.Contains(("Button", caption)) && hash >= 0 && int.TryParse(caption.Substring(hash + 1), out nth))
+            {
+                caption = caption.Substring(0, hash);
+            }
+            if (Controls.FindAll(c => c == ("Button", caption)).Count <= nth)
             {
                 return false;
             }
-            Presses.Add(caption);
+            Presses.Add((caption, nth));
             return true;
         }
 
@@ -54,8 +61,9 @@ namespace UnityEngine
 
         internal static bool DoButton(string caption)
         {
+            var nth = Controls.FindAll(c => c == ("Button", caption)).Count;
             Controls.Add(("Button", caption));
-            return Presses.Remove(caption);
+            return Presses.Remove((caption, nth));
         }
 
         internal static void DoLabel(string text)
