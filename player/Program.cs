@@ -49,7 +49,7 @@ static class Program
             case "quit": return false;
             case "frames": Frames(int.Parse(word)); break;
             case "click": if (!Host.Click(rest)) Console.WriteLine("not interactable: " + rest); Frames(1); break;
-            case "gui": if (!GUI.PressButton(GUI.Controls.Find(c => c.Kind == "Button" && string.Join(" ", c.Text.Split(' ', StringSplitOptions.RemoveEmptyEntries)) == rest).Text ?? rest)) Console.WriteLine("no gui button: " + rest); Frames(1); break;
+            case "gui": if (!GUI.PressButton(GuiCaption(rest))) Console.WriteLine("no gui button: " + rest); Frames(1); break;
             case "type": Host.EndEdit(word, tail); Frames(1); break;
             case "guitext": GUI.SetTextField(int.Parse(word), tail); Frames(1); break;
             case "mouse": Host.SetMousePosition(float.Parse(word), float.Parse(tail)); Frames(1); break;
@@ -74,6 +74,16 @@ static class Program
             default: Console.WriteLine("unknown command: " + command); break;
         }
         return Host.IsRunning;
+    }
+
+    // The drawn IMGUI button whose caption, its spaces collapsed as typing does, is the typed one (a "#n" suffix kept).
+    static string GuiCaption(string typed)
+    {
+        int hash = typed.LastIndexOf('#');
+        string suffix = hash >= 0 && int.TryParse(typed.Substring(hash + 1), out _) ? typed.Substring(hash) : "";
+        string caption = typed.Substring(0, typed.Length - suffix.Length);
+        string drawn = GUI.Controls.Find(c => c.Kind == "Button" && string.Join(" ", c.Text.Split(' ', StringSplitOptions.RemoveEmptyEntries)) == caption).Text;
+        return drawn != null ? drawn + suffix : typed;
     }
 
     static void Frames(int count)

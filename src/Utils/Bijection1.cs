@@ -64,12 +64,15 @@ namespace Utils
             }
         }
 
-        // renames the indexes kept in the array
+        // renames the indexes kept in the array; those outside the set (an empty colour) stay
         public void Apply1<TSetInfo>(Array2<TSetInfo, Index1<TSetInfo1>> array) where TSetInfo : SetInfo2<TSetInfo>
         {
             foreach (var index in array.TraverseIndex())
             {
-                array.Set(index, FrontMap[array.Get(index)].ToOtherIndex<TSetInfo1>());
+                if (SetInfo1.InRange(array.Get(index)))
+                {
+                    array.Set(index, FrontMap[array.Get(index)].ToOtherIndex<TSetInfo1>());
+                }
             }
         }
 

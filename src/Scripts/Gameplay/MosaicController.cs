@@ -97,6 +97,7 @@ namespace GameLogic
 
             LevelProgress = levelProgress;
             BotController = new BotController(LevelProgress);
+            MoveResult initMoveResult = levelProgress.Init();
 
             if (autoComplete)
             {
@@ -105,7 +106,6 @@ namespace GameLogic
 
             RefreshAll();
 
-            MoveResult initMoveResult = levelProgress.Init();
             FxController.Execute(initMoveResult);
 
             SettingsPanelGui.RefreshAll();

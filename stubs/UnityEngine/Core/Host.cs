@@ -285,6 +285,12 @@ namespace UnityEngine
                 {
                     sb.Append(" (button)");
                 }
+                else if (c is Collider collider && collider.enabled && Camera.main != null)
+                {
+                    // where a clickable scene object (a puzzle tile) shows: its screen pixel, for "mouse X Y"
+                    var p = Camera.main.WorldToScreenPoint(t.position);
+                    sb.Append(" @").Append((int) Math.Round(p.x)).Append(',').Append((int) Math.Round(p.y));
+                }
             }
             sb.AppendLine();
             foreach (var child in t.children)

@@ -417,7 +417,7 @@ namespace GameLogic
                 if (unknownColorCellCoordList.Any())
                 {
                     var cellCoord = unknownColorCellCoordList.GetRandom(Random);
-                    LevelChangeset levelChangeset = LevelChangeset.SetColor(cellCoord);
+                    LevelChangeset levelChangeset = LevelChangeset.SetColor(cellCoord, SelectedColorIndex);
                     levelChangeset.Apply(this);
                     UseEyeBonusFxProcess useEyeBonusFxProcess = moveResult.Add(new UseEyeBonusFxProcess(cellCoord));
                     var refreshCellFxProcess = moveResult.Add(new RefreshCellFxProcess(cellCoord, true, true, FxProcess.GroupType.BonusCellOpen));
@@ -461,7 +461,7 @@ namespace GameLogic
                     Index1<LevelColorSlot> oldColorIndex = LevelDataFilter.GetColorLogic(cellCoord);
                     var levelChangeset = oldColorIndex.NotEqual(SelectedColorIndex)
                         ? LevelChangeset.SetDot(cellCoord, SelectedColorIndex)
-                        : LevelChangeset.SetColor(cellCoord);
+                        : LevelChangeset.SetColor(cellCoord, SelectedColorIndex);
                     levelChangeset.Apply(this);
                     var fillCellFxProcess = moveResult.Add(new RefreshCellFxProcess(cellCoord, true, true, FxProcess.GroupType.BonusCellOpen));
                     AddRefreshFxProcess(cellCoord, moveResult, timeoutFxProcess);
@@ -517,7 +517,7 @@ namespace GameLogic
                     bool same = LevelDataFilter.GetColorLogic(childLevel).IsEqual(SelectedColorIndex);
                     var levelChangeset = !same
                         ? LevelChangeset.SetDot(childLevel, SelectedColorIndex)
-                        : LevelChangeset.SetColor(childLevel);
+                        : LevelChangeset.SetColor(childLevel, SelectedColorIndex);
                     levelChangeset.Apply(this);
                     var fillCellFxProcess = moveResult.Add(new RefreshCellFxProcess(childLevel, true, true, FxProcess.GroupType.BonusCellOpen));
                     fillCellFxProcess.StartAfter(timeoutFxProcess);
@@ -608,7 +608,7 @@ namespace GameLogic
                         if (cellList.Any())
                         {
                             var blastCoord = cellList.PeekRandom(Random);
-                            blastMoveList.Add(new BlastMove(cellCoord, blastCoord, visualColorIndex, false));
+                            blastMoveList.Add(new BlastMove(cellCoord, blastCoord, SelectedColorIndex, false));
                             unknownCellList.Remove(blastCoord);
                         }
                         else
