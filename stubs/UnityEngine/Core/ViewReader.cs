@@ -97,10 +97,24 @@ namespace UnityEngine
         {
             if (!types.TryGetValue(name, out var type))
             {
-                type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types).FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x) && !x.IsAbstract);
+                type = Search(name);
+                if (type == null)
+                {
+                    // As Unity loads every script assembly of the build, so do views: those not loaded yet come in here.
+                    foreach (var file in System.IO.Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+                    {
+                        try { Assembly.LoadFrom(file); } catch (BadImageFormatException) { }
+                    }
+                    type = Search(name);
+                }
                 types[name] = type ?? throw new InvalidOperationException("View: no component type " + name);
             }
             return type;
+        }
+
+        static Type Search(string name)
+        {
+            return AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types).FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x) && !x.IsAbstract);
         }
 
         static IEnumerable<Type> Types(Assembly assembly)

@@ -417,7 +417,7 @@ namespace GameLogic
                 if (unknownColorCellCoordList.Any())
                 {
                     var cellCoord = unknownColorCellCoordList.GetRandom(Random);
-                    LevelChangeset levelChangeset = LevelChangeset.SetColor(cellCoord, SelectedColorIndex);
+                    LevelChangeset levelChangeset = LevelChangeset.SetColor(cellCoord, LevelDataFilter.GetColorLogic(cellCoord));
                     levelChangeset.Apply(this);
                     UseEyeBonusFxProcess useEyeBonusFxProcess = moveResult.Add(new UseEyeBonusFxProcess(cellCoord));
                     var refreshCellFxProcess = moveResult.Add(new RefreshCellFxProcess(cellCoord, true, true, FxProcess.GroupType.BonusCellOpen));
@@ -608,7 +608,7 @@ namespace GameLogic
                         if (cellList.Any())
                         {
                             var blastCoord = cellList.PeekRandom(Random);
-                            blastMoveList.Add(new BlastMove(cellCoord, blastCoord, SelectedColorIndex, false));
+                            blastMoveList.Add(new BlastMove(cellCoord, blastCoord, visualColorIndex, false));
                             unknownCellList.Remove(blastCoord);
                         }
                         else
