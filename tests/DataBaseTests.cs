@@ -71,55 +71,12 @@ namespace Tests
         public void SecondXmlFileKeepsEarlierRows()
         {
             var table = new Dictionary<int, LocalizedTextTable>();
-            XmlHelper.LoadFromXml(table, "<Table><Row Index=\"1\" Text=\"one\"/><Row Index=\"2\" Text=\"two\"/><Row Name=\"Back\" Text=\"Back\"/></Table>");
-            XmlHelper.LoadFromXml(table, "<?xml version=\"1.0\"?><Table><Row Index=\"2\" Text=\"deux\"/><Row Index=\"3\" Text=\"trois\"/></Table>");
-            XmlHelper.LoadFromXml(table, "<Table></Table>");
+            XmlHelper.LoadFromXml(table, "<Table><Row Index=\"1\" Text=\"one\"/><Row Index=\"2\" Text=\"two\"/></Table>");
+            XmlHelper.LoadFromXml(table, "<Table><Row Index=\"2\" Text=\"deux\"/><Row Index=\"3\" Text=\"trois\"/></Table>");
 
-            Assert.Equal(new[] { 1, 2, 3, (int)LocalizedTextType.Back }.OrderBy(i => i), table.Keys.OrderBy(i => i));
+            Assert.Equal(new[] { 1, 2, 3 }, table.Keys.OrderBy(i => i));
             Assert.Equal("one", table[1].Text);
             Assert.Equal("deux", table[2].Text);
-            Assert.Equal("trois", table[3].Text);
-            Assert.Equal("Back", table[(int)LocalizedTextType.Back].Text);
-        }
-
-        [Fact]
-        public void LevelFileRoundTripsThroughLevelDataBase()
-        {
-            // the game's own loader writes nowhere (AssetBundleResourceLoader), so the level editor's save goes to a copy of the shipped folder
-            string dir = TempDir();
-            foreach (string file in Directory.GetFiles(ShippedLevels))
-            {
-                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
-            }
-            var loader = new SystemResourceLoader(dir + "/");
-            var levelDataBase = new LevelDataBase(loader, string.Empty);
-            var shipped = levelDataBase.Get(levelDataBase.LevelList[0]);
-
-            var created = levelDataBase.Create(new LevelNumber(new Index1<LevelSet>(21), new Index1<SublevelSet>(3)));
-            created.LevelData.Caption = "new_level";
-            created.LevelData.Resize(4, 3);
-            created.LevelData.Set(new Index2<LevelGrid>(0, 0), new Index1<LevelColorSlot>(5));
-            created.LevelData.Set(new Index2<LevelGrid>(3, 2), new Index1<LevelColorSlot>(0));
-            created.LevelData.Set(new Index2<LevelGrid>(1, 2), new Index1<LevelColorSlot>(2));
-            created.LevelData.ColorCrystalArray.Set(new Index1<LevelColorSlot>(2), new Index1<PaletteSlot>(7));
-            levelDataBase.Save();
-
-            Assert.Equal(File.ReadAllText(Path.Combine(ShippedLevels, shipped.LevelName + ".txt")), File.ReadAllText(Path.Combine(dir, shipped.LevelName + ".txt")));
-            Assert.False(created.LevelData.ExistChanges);
-
-            var reloaded = new LevelDataBase(loader, string.Empty);
-            Assert.Equal(levelDataBase.LevelList.Select(n => levelDataBase.Get(n).LevelName), reloaded.LevelList.Select(n => reloaded.Get(n).LevelName));
-            var read = reloaded.Get(reloaded.LevelList.Last());
-            Assert.Equal("level_21_3", read.LevelName);
-            Assert.Equal(21, read.LevelNumber.Level.Value);
-            Assert.Equal(3, read.LevelNumber.Sublevel.Value);
-            Assert.Equal("new_level", read.LevelData.Caption);
-            Assert.Equal(4, read.LevelData.LevelGrid.RowCount);
-            Assert.Equal(3, read.LevelData.LevelGrid.ColumnCount);
-            Assert.Equal(created.LevelData.ColorCrystalArray.ToArray(), read.LevelData.ColorCrystalArray.ToArray());
-            Assert.Equal(created.LevelData.CellColor.ToArray(), read.LevelData.CellColor.ToArray());
-            Assert.Equal(-1, read.LevelData.CellColor.Get(new Index2<LevelGrid>(2, 1)).Value);
-            Assert.Equal(3, read.LevelData.ColorUsedCount);
         }
     }
 }

@@ -128,6 +128,8 @@ namespace Tests
             Assert.Equal("-1 2 -1 2 2 2 -1 2 -1", string.Join(" ", painted));
             Assert.Equal(5, level.ColorCrystalArray.Get(new Index1<LevelColorSlot>(2)).Value);
             Assert.Equal("paletteSlot5 1 0 0.2", File.ReadAllLines(LevelFolder + "palette.txt")[4]);
+            // a level the editor did not touch is written back as it was shipped
+            Assert.Equal(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets", "Bundles", "level_data_base", "level_1_2.txt")), File.ReadAllText(LevelFolder + "level_1_2.txt"));
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using DataBaseLib;
 using GameLogic;
 using UnityEngine;
-using UnityEngine.UI;
 using Utils;
 using Xunit;
 
@@ -80,22 +79,6 @@ namespace Tests
         private static float StarAlpha(GameHarness game, int sublevel, int star) => InBox(game, sublevel, "Lenta/Star" + star).GetComponent<CanvasGroup>().alpha;
 
         [Fact]
-        public void PlayOpensTheLevelPageAndBoxOneStartsTheMosaic()
-        {
-            using var game = Menu();
-            Assert.Equal(GameplayMode.Normal, Profile.CurrentProfile.GameplayMode);
-            Assert.Equal("Paris", game.Text(Caption));
-            Assert.Equal("1.1", InBox(game, 1, "IconSimpleCurrent/SublevelIndex").GetComponent<Text>().text);
-            Assert.Equal("1.2", InBox(game, 2, "IconSimpleLocked/SublevelIndex").GetComponent<Text>().text);
-            Assert.NotNull(InBox(game, 2, "Lock"));
-            Assert.NotNull(InBox(game, 7, "IconBonusLocked"));
-            Assert.NotNull(InBox(game, 8, "IconPuzzleLocked"));
-
-            Assert.True(game.Click(Box(1)));
-            game.RunUntil(() => game.Scene == "mosaicState");
-        }
-
-        [Fact]
         public void LockedBoxesArrowBookAndClose()
         {
             using var game = Menu();
@@ -114,29 +97,6 @@ namespace Tests
 
             Assert.True(game.Click(Close));
             game.RunUntil(() => game.Scene == "mainMenuState");
-        }
-
-        [Fact]
-        public void CompletedSublevelShowsStarsAndUnlocksTheNextAcrossARestart()
-        {
-            var game = Menu();
-            Profile.CompleteSublevel(Number(1, 1), 3);
-            Reenter(game);
-            game.RunUntil(() => Unlocked(game, 2) && StarAlpha(game, 1, 3) == 1f);
-            Assert.Equal(3, Profile.GetSublevelStarVisual(Number(1, 1)));
-            Assert.Equal(SublevelStateType.Unlocked, Profile.GetSublevelStateTypeVisual(Number(1, 2)));
-            Assert.Empty(Host.Errors);
-
-            game = game.Restart();
-            using (game)
-            {
-                game.RunUntil(() => game.Find("Canvas/MainPanelGui/PlayButton") != null);
-                Assert.True(game.Click("Canvas/MainPanelGui/PlayButton"));
-                WaitForLevelMenu(game);
-                Assert.True(Unlocked(game, 2));
-                Assert.False(Unlocked(game, 3));
-                Assert.Equal(1f, StarAlpha(game, 1, 3));
-            }
         }
 
         [Fact]

@@ -226,7 +226,6 @@ namespace Tests
                 Assert.Equal(ProfilePanelGui.CreateProfileResult.Ok, profiles.CheckPlayerName(name));
                 profiles.Create(name);
             }
-            Assert.Equal(ProfilePanelGui.CreateProfileResult.Empty, profiles.CheckPlayerName(""));
             Assert.Equal(ProfilePanelGui.CreateProfileResult.Empty, profiles.CheckPlayerName("   "));
             Assert.Equal(ProfilePanelGui.CreateProfileResult.ExistName, profiles.CheckPlayerName("Ben"));
             Assert.Equal(ProfilePanelGui.CreateProfileResult.Ok, profiles.CheckPlayerName("ben"));

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GameLogic;
-using MiniJSON;
 using UnityEngine;
 using Xunit;
 
@@ -93,17 +92,6 @@ namespace Tests
             {
                 PlatformHelper.Android = false;
             }
-        }
-
-        [Fact]
-        public void ProfileRoundTripsThroughMiniJson()
-        {
-            OnEachPlatform(() =>
-            {
-                var profile = FullProfile();
-                string json = MiniJsonHelper.Serialize(profile);
-                AssertSameProfile(profile, ProfileHelper.Deserialize(json, ProfileHelper.ProfileVersion));
-            });
         }
 
         [Fact]

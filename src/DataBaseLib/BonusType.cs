@@ -27,7 +27,7 @@ namespace DataBaseLib
         UpgradeBlastEnable,
         UpgradeFillEnable,
         UpgradeHintFree,
-        // Other names the game's code gives to no bonus, the life and the coin bonus (MosaicController, MosaicFxController, MosaicRightPanelGui, BonusFxObject).
+        // other names the game's code gives to None, Life and Money
         Empty = None,
         Nothing = None,
         Full = Life,

@@ -1,6 +1,6 @@
 namespace DataBaseLib
 {
-    // holder for shared localized text constants; the game imports it statically but uses none yet
+    // imported statically by the game, which uses none of its members
     public static class LocalizedAllText
     {
     }

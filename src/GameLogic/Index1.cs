@@ -33,11 +33,6 @@ namespace GameLogic
             return new Index1<T>(Value + delta.Value);
         }
 
-        public IndexDelta1<T> Minus(Index1<T> other)
-        {
-            return new IndexDelta1<T>(Value - other.Value);
-        }
-
         public Index1<T2> ToOtherIndex<T2>()
         {
             return new Index1<T2>(Value);

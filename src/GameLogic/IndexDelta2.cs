@@ -2,8 +2,8 @@ namespace GameLogic
 {
     public struct IndexDelta2<T>
     {
-        public int Row { get; set; }
-        public int Column { get; set; }
+        public int Row { get; }
+        public int Column { get; }
 
         public IndexDelta2(int row, int column)
         {

@@ -4,8 +4,6 @@ namespace NetLoggerLib
     {
         public interface IListener
         {
-            void OnInit(int clientId);
-            void OnInitError();
         }
     }
 }

@@ -133,11 +133,6 @@ namespace Utils
             if (value > max) value = max;
         }
 
-        public static void LimitUp(ref int value, int max)
-        {
-            if (value > max) value = max;
-        }
-
         public static float LimitDownUp(float value, float min, float max)
         {
             return Math.Min(Math.Max(value, min), max);

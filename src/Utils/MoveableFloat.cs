@@ -39,7 +39,7 @@ namespace Utils
         }
 
         // the move lasts 1 / speed seconds; wrapping: jump to the value at once (callers pass their skipProcess)
-        public void MoveToWithConstTime(float value, float speed, Func<float, float> f = null, bool wrapping = false)
+        public void MoveToWithConstTime(float value, float speed, Func<float, float> f, bool wrapping = false)
         {
             if (wrapping || speed <= 0)
             {

@@ -8,6 +8,6 @@ namespace UnityEngine
             assetBundle = bundle;
         }
 
-        public AssetBundle assetBundle { get; private set; }
+        public AssetBundle assetBundle { get; }
     }
 }

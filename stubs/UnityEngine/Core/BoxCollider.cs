@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = new Vector3(1, 1, 1);
+        public Vector3 center { get; }
+        public Vector3 size { get; } = new Vector3(1, 1, 1);
     }
 }

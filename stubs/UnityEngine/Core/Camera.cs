@@ -1,12 +1,12 @@
 // Stand-in for Unity's UnityEngine.Camera: real orthographic and perspective screen maths, nothing drawn.
 namespace UnityEngine
 {
-    public class Camera : Behaviour
+    public class Camera : Component
     {
-        public bool orthographic { get; set; } = true;
+        public bool orthographic { get; } = true;
         public float orthographicSize { get; set; } = 5;
-        public float fieldOfView { get; set; } = 60;
-        public float nearClipPlane { get; set; } = 0.3f;
+        public float fieldOfView { get; } = 60;
+        public float nearClipPlane { get; } = 0.3f;
         public RenderTexture targetTexture { get; set; }
 
         // The camera of the object named "Main Camera" (Unity's MainCamera tag), else the first camera found.
@@ -25,7 +25,7 @@ namespace UnityEngine
                     {
                         foreach (var c in o.components)
                         {
-                            if (c is Camera cam && cam.enabled)
+                            if (c is Camera cam)
                             {
                                 return cam;
                             }

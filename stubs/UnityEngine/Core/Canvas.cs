@@ -1,8 +1,8 @@
 // Stand-in for Unity's UnityEngine.Canvas.
 namespace UnityEngine
 {
-    public class Canvas : Behaviour
+    public class Canvas : Component
     {
-        public RenderMode renderMode { get; set; }
+        public RenderMode renderMode { get; }
     }
 }

@@ -25,7 +25,7 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
-        internal virtual Component CloneFor(GameObject owner)
+        internal Component CloneFor(GameObject owner)
         {
             var copy = (Component)MemberwiseClone();
             copy.gameObject = owner;

@@ -12,10 +12,6 @@ namespace UnityEngine
         internal bool isAsset;
         bool active = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false)
         {
         }
@@ -32,7 +28,7 @@ namespace UnityEngine
             }
         }
 
-        public Transform transform { get; private set; }
+        public Transform transform { get; }
 
         public bool activeSelf
         {
@@ -134,20 +130,20 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
-            Collect(list, false);
+            Collect(list);
             return list.ToArray();
         }
 
-        void Collect<T>(List<T> list, bool includeInactive)
+        void Collect<T>(List<T> list)
         {
-            if (!includeInactive && !activeInHierarchy)
+            if (!activeInHierarchy)
             {
                 return;
             }
             list.AddRange(components.OfType<T>());
             foreach (var child in transform.children)
             {
-                child.gameObject.Collect(list, includeInactive);
+                child.gameObject.Collect(list);
             }
         }
 

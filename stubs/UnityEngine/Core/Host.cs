@@ -20,7 +20,7 @@ namespace UnityEngine
         internal static bool quitRequested;
 
         // The fixed step of the loop: Time.deltaTime.
-        public static float DeltaTime = 1f / 30f;
+        const float DeltaTime = 1f / 30f;
 
         // False once Application.Quit has ended the loop (or Quit was called).
         public static bool IsRunning { get; private set; } = true;
@@ -147,12 +147,12 @@ namespace UnityEngine
 
         static List<MonoBehaviour> LiveBehaviours()
         {
-            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
+            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
         }
 
         static bool Alive(MonoBehaviour b)
         {
-            return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;
+            return !b.destroyed && b.gameObject.activeInHierarchy;
         }
 
         internal static void Send(MonoBehaviour target, string message, params object[] args)
@@ -224,7 +224,7 @@ namespace UnityEngine
         public static bool Click(string path)
         {
             var button = Require(path).GetComponent<Button>();
-            if (!button.interactable || !button.enabled)
+            if (!button.interactable)
             {
                 return false;
             }

@@ -1,7 +1,4 @@
 // Stand-in for Unity's UnityEngine.Object: names, Unity's null rule for destroyed objects, Destroy, Instantiate.
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Object
@@ -101,11 +98,6 @@ namespace UnityEngine
             var clone = (T)original.MemberwiseClone();
             clone.name = original.name + "(Clone)";
             return clone;
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Instantiate<Object>(original);
         }
     }
 }

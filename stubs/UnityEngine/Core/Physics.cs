@@ -24,8 +24,6 @@ namespace UnityEngine
                         {
                             best = t;
                             hitInfo.collider = collider;
-                            hitInfo.distance = t;
-                            hitInfo.point = ray.GetPoint(t);
                         }
                     }
                 }

@@ -5,8 +5,7 @@ namespace UnityEngine
     {
         Material current;
 
-        public bool enabled { get; set; } = true;
-        public string sortingLayerName { get; set; } = "Default";
+        public string sortingLayerName { get; set; }
 
         public Material material
         {

@@ -4,7 +4,7 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = new Color(1, 1, 1, 1);
-        public Vector2 size { get; set; } = new Vector2(1, 1);
+        public Color color { get; set; }
+        public Vector2 size { get; set; }
     }
 }

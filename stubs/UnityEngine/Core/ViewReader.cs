@@ -2,7 +2,7 @@
 //
 // Grammar, one object a line (blank lines and lines starting with # are skipped):
 //   line  := indent name [ " : " item { " " item } ]     indent: two spaces per level under the parent
-//   item  := "@pos=" x,y,z | "@rot=" x,y,z (Euler degrees) | "@scale=" x,y,z | "@active=false"
+//   item  := "@pos=" x,y,z
 //          | Type                      adds a component: a project MonoBehaviour or an engine component, by class name
 //          | Field=value               sets a field or property of the component added last
 //   value := a string, number, bool or enum name; Color r,g,b[,a]; Vector2/3 x,y[,z]; art (Sprite, AudioClip, Texture,
@@ -67,16 +67,6 @@ namespace UnityEngine
                 {
                     case "@pos":
                         t.localPosition = (Vector3)Convert(value, typeof(Vector3));
-                        break;
-                    case "@rot":
-                        var e = (Vector3)Convert(value, typeof(Vector3));
-                        t.localRotation = Quaternion.Euler(e.x, e.y, e.z);
-                        break;
-                    case "@scale":
-                        t.localScale = (Vector3)Convert(value, typeof(Vector3));
-                        break;
-                    case "@active":
-                        go.SetActive(bool.Parse(value));
                         break;
                     default:
                         if (value == null)

@@ -4,7 +4,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-    public class EventTrigger : Behaviour
+    public class EventTrigger : Component
     {
         public List<Entry> triggers = new List<Entry>();
 

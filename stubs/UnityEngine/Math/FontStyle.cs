@@ -3,6 +3,5 @@ namespace UnityEngine
 {
     public enum FontStyle
     {
-        Normal = 0
     }
 }

@@ -12,10 +12,5 @@ namespace UnityEngine
         public Vector3 origin { get; }
 
         public Vector3 direction { get; }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return origin + direction * distance;
-        }
     }
 }

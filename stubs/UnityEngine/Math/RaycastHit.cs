@@ -3,10 +3,6 @@ namespace UnityEngine
 {
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
-
-        public float distance { get; set; }
-
         public Collider collider { get; set; }
     }
 }

@@ -4,6 +4,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1;
+        public float fillAmount { get; set; }
     }
 }

@@ -11,6 +11,6 @@ namespace UnityEngine.UI
 
         public string text { get; set; } = "";
         public int caretPosition { get; set; }
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+        public SubmitEvent onEndEdit { get; } = new SubmitEvent();
     }
 }
