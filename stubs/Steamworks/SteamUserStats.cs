@@ -3,9 +3,8 @@ namespace Steamworks
 {
     public static class SteamUserStats
     {
-        public static bool RequestCurrentStats()
+        public static void RequestCurrentStats()
         {
-            return false;
         }
 
         public static bool StoreStats()
@@ -13,9 +12,8 @@ namespace Steamworks
             return false;
         }
 
-        public static bool ResetAllStats(bool bAchievementsToo)
+        public static void ResetAllStats(bool bAchievementsToo)
         {
-            return false;
         }
 
         public static bool SetAchievement(string pchName)

@@ -1,14 +1,21 @@
-// Stand-in for Unity's UnityEngine.Animator: takes the triggers and bools set on it, plays nothing.
+// Stand-in for Unity's UnityEngine.Animator: keeps the triggers and bools set on it, plays nothing.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
-    public class Animator : Component
+    public class Animator : Behaviour
     {
+        readonly HashSet<string> triggers = new HashSet<string>();
+        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+
         public void SetTrigger(string name)
         {
+            triggers.Add(name);
         }
 
         public void SetBool(string name, bool value)
         {
+            bools[name] = value;
         }
     }
 }

@@ -155,14 +155,14 @@ namespace UnityEngine
             return !b.destroyed && b.gameObject.activeInHierarchy;
         }
 
-        internal static void Send(MonoBehaviour target, string message, params object[] args)
+        internal static void Send(MonoBehaviour target, string message)
         {
             var type = target.GetType();
             if (!messages.TryGetValue((type, message), out var method))
             {
                 for (var t = type; t != null && method == null; t = t.BaseType)
                 {
-                    method = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, args.Select(a => a.GetType()).ToArray(), null);
+                    method = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 }
                 messages[(type, message)] = method;
             }
@@ -172,7 +172,7 @@ namespace UnityEngine
             }
             try
             {
-                method.Invoke(target, args);
+                method.Invoke(target, null);
             }
             catch (TargetInvocationException e)
             {

@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.MonoBehaviour: the frame loop calls its messages by reflection.
 namespace UnityEngine
 {
-    public class MonoBehaviour : Component
+    public class MonoBehaviour : Behaviour
     {
         internal bool started;
     }

@@ -14,8 +14,8 @@ namespace UnityEngine.EventSystems
 
         public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
-            public TriggerEvent callback = new TriggerEvent();
+            public EventTriggerType eventID;
+            public TriggerEvent callback;
         }
     }
 }

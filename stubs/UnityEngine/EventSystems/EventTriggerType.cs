@@ -5,7 +5,6 @@ namespace UnityEngine.EventSystems
     {
         PointerEnter = 0,
         PointerExit = 1,
-        PointerClick = 4,
         BeginDrag = 13,
         EndDrag = 14
     }

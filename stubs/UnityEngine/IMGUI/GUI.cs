@@ -14,11 +14,10 @@ namespace UnityEngine
 
         public delegate void WindowFunction(int id);
 
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
+        public static void Window(int id, Rect clientRect, WindowFunction func, string text)
         {
             Controls.Add(("Window", text));
             func(id);
-            return clientRect;
         }
 
         // Called by the frame loop before the OnGUI pass.

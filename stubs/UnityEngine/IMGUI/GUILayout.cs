@@ -22,7 +22,7 @@ namespace UnityEngine
         {
         }
 
-        public static void BeginHorizontal(params GUILayoutOption[] options)
+        public static void BeginHorizontal()
         {
         }
 
@@ -30,7 +30,7 @@ namespace UnityEngine
         {
         }
 
-        public static void BeginVertical(params GUILayoutOption[] options)
+        public static void BeginVertical()
         {
         }
 
