@@ -17,29 +17,14 @@ namespace Tests
             get { return Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets", "Bundles", "level_data_base"); }
         }
 
-        private static string TempDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "ruletests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         [Fact]
         public void ShippedDataLoadsAsTheGameLoadsIt()
         {
-            Host.Reset(TempDir());
-            var stateMachineData = new StateMachineData();
+            var stateMachineData = GameHarness.LoadData();
             Assert.True(stateMachineData.ApplicationConfig.Inited());
-            stateMachineData.AssetBundleManager.Init();
-            for (int frame = 0; frame < 100 && stateMachineData.AssetBundleManager.InProcess; frame++)
-            {
-                Host.Step();
-                stateMachineData.AssetBundleManager.OnUpdate();
-            }
             Assert.True(stateMachineData.AssetBundleManager.Inited);
 
             // Data loads every table, the level bundle and the first language, and checks the balance (DataBaseHelper.LogBalance)
-            stateMachineData.InitData();
             var dataBase = stateMachineData.DataBase;
             Assert.Equal(20, dataBase.LevelTable.Count);
             Assert.Equal(24, dataBase.ItemTable.Count);

@@ -12,20 +12,11 @@ namespace Tests
 {
     public sealed class EditorCheatTests : IDisposable
     {
-        private const string NameField = "Canvas/ProfilePanelGui/NameRequestPanel/NameInputField";
-
         // A copy of the build's Assets/ with developers.txt: the cheats are on and the editor writes its files there.
-        private readonly string Assets = Path.Combine(Path.GetTempPath(), "editortests-" + Guid.NewGuid().ToString("N"));
+        private readonly string Assets = GameHarness.CopyAssets(Path.Combine(Path.GetTempPath(), "editortests-" + Guid.NewGuid().ToString("N")));
 
         public EditorCheatTests()
         {
-            var source = Path.Combine(AppContext.BaseDirectory, "Assets");
-            foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(Assets, Path.GetRelativePath(source, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
             File.WriteAllText(Path.Combine(Assets, "StreamingAssets", "developers.txt"), "");
         }
 
@@ -55,20 +46,10 @@ namespace Tests
             game.Frames(1);
         }
 
-        // The game started on the Assets copy; a new player gives a name.
-        private GameHarness NewPlayer(string name)
-        {
-            var game = new GameHarness(null, Assets);
-            game.RunUntil(() => game.Find(NameField)?.GetComponent<UnityEngine.UI.InputField>().text.Length > 0);
-            game.Type(NameField, name);
-            game.Click("Canvas/ProfilePanelGui/NameRequestPanel/NameOkButton");
-            return game;
-        }
-
         // A new player named debugplayer opens the editor from the main menu.
         private GameHarness StartEditor()
         {
-            var game = NewPlayer("debugplayer");
+            var game = GameHarness.NewPlayer("debugplayer", assetsPath: Assets);
             Press(game, "Editor");
             game.RunUntil(() => Shows("Button", "Create"));
             return game;
@@ -174,11 +155,8 @@ namespace Tests
         [Fact]
         public void LevelMenuCheatCompletesASublevelWithThreeStars()
         {
-            using var game = NewPlayer("Alice");
-            game.Click("Canvas/MainPanelGui/PlayButton");
-            game.Click("Canvas/DifficultyPanelGui/NormalButton");
-            game.Click("Canvas/DifficultyPanelGui/OkButton");
-            game.RunUntil(() => game.Scene == "levelMenuState");
+            using var game = GameHarness.NewPlayer("Alice", assetsPath: Assets);
+            game.Play("NormalButton");
             Host.SetKey(KeyCode.F1, true);
             game.Frames(1);
             Host.SetKey(KeyCode.F1, false);

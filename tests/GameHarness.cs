@@ -15,6 +15,8 @@ namespace Tests
 {
     public sealed class GameHarness : IDisposable
     {
+        public const string NameRequest = "Canvas/ProfilePanelGui/NameRequestPanel";
+
         public readonly string DataPath;
         private readonly bool OwnsData;
 
@@ -37,8 +39,50 @@ namespace Tests
         // As above, with assetsPath (e.g. a copy of the build's Assets/) as Application.dataPath.
         public GameHarness(string dataPath, string assetsPath) : this(dataPath)
         {
+            StartOn(assetsPath);
+        }
+
+        // A new player who gives NAME at the first run and is on the main menu.
+        public static GameHarness NewPlayer(string name = "Alice", bool android = false, string assetsPath = null)
+        {
+            var game = assetsPath == null ? new GameHarness(null, android) : new GameHarness(null, assetsPath);
+            game.EnterName(name);
+            return game;
+        }
+
+        // Starts the game again on this data folder with assetsPath as Application.dataPath.
+        public void StartOn(string assetsPath)
+        {
             Host.Reset(DataPath, assetsPath);
             new GameObject("MainMono").AddComponent<MainMono>().StartGame = true;
+        }
+
+        // Copies the build's Assets/ to target (for a test that changes a file there); returns target.
+        public static string CopyAssets(string target)
+        {
+            var source = Path.Combine(AppContext.BaseDirectory, "Assets");
+            foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                var copy = Path.Combine(target, Path.GetRelativePath(source, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            return target;
+        }
+
+        // The game's data loaded as the game loads it, on a fresh data folder, without the frame loop.
+        public static StateMachineData LoadData()
+        {
+            Host.Reset(Path.Combine(Path.GetTempPath(), "ruletests-" + Guid.NewGuid().ToString("N")));
+            var data = new StateMachineData();
+            data.AssetBundleManager.Init();
+            for (int frame = 0; frame < 100 && data.AssetBundleManager.InProcess; frame++)
+            {
+                Host.Step();
+                data.AssetBundleManager.OnUpdate();
+            }
+            data.InitData();
+            return data;
         }
 
         public string Scene => SceneManager.GetActiveScene().name;
@@ -73,6 +117,80 @@ namespace Tests
         {
             Host.EndEdit(path, text);
             Host.Step();
+        }
+
+        // Waits until the name request shows its default name (filled a few frames after it opens).
+        public void WaitForNameRequest()
+        {
+            RunUntil(() => Find(NameRequest + "/NameInputField")?.GetComponent<InputField>().text.Length > 0);
+        }
+
+        // Gives NAME in the name request and waits until it closes.
+        public void EnterName(string name)
+        {
+            WaitForNameRequest();
+            Type(NameRequest + "/NameInputField", name);
+            Assert.True(Click(NameRequest + "/NameOkButton"));
+            RunUntil(() => Find(NameRequest) == null);
+        }
+
+        // From the main menu: Play, the DIFFICULTY button of the difficulty panel and OK, to the level menu.
+        public void Play(string difficulty = "NormalButton")
+        {
+            RunUntil(() => Find("Canvas/MainPanelGui/PlayButton") != null);
+            Assert.True(Click("Canvas/MainPanelGui/PlayButton"));
+            RunUntil(() => Find("Canvas/DifficultyPanelGui/OkButton") != null);
+            Click("Canvas/DifficultyPanelGui/" + difficulty);
+            Click("Canvas/DifficultyPanelGui/OkButton");
+            RunUntil(() => Scene == "levelMenuState");
+        }
+
+        // A new player with sublevels 1-7 of levels 1..level completed (three stars) opens the puzzle, sublevel 8 of level.
+        public static GameHarness OpenPuzzle(int level)
+        {
+            var game = NewPlayer();
+            var profileManager = MainMono._stateMachine.StateMachineData.ProfileManager;
+            profileManager.SetGameplayMode(GameplayMode.Normal);
+            for (var l = 1; l <= level; l++)
+            {
+                for (var sub = 1; sub <= 7; sub++)
+                {
+                    var number = new LevelNumber(new Index1<LevelSet>(l), new Index1<SublevelSet>(sub));
+                    profileManager.CompleteSublevel(number, 3);
+                    profileManager.SyncSublevel(number);
+                }
+            }
+            profileManager.CurrentProfile.AchievementListLogic.ForEach(profileManager.SyncAchievementVisual);
+            profileManager.SetCurrentLevelIndex(new Index1<LevelSet>(level));
+            game.Click("Canvas/MainPanelGui/PlayButton");
+            game.RunUntil(() => game.Scene == "levelMenuState");
+            // the menu shows the puzzle box unlocking
+            var box = "Canvas/LevelBoxContainerGui/Container/LevelBoxGui(Clone)";
+            game.RunUntil(() => game.Find(box + "/IconPuzzleCurrent") != null);
+            game.Frames(30);
+            Assert.True(game.Click(box + "#0"));
+            game.RunUntil(() => game.Scene == "puzzleState");
+            game.Frames(30);
+            return game;
+        }
+
+        // The open puzzle's controller and its Progress (private fields of the state).
+        public static object PuzzleController => Field(Field(MainMono._stateMachine, "State"), "PuzzleController");
+
+        public static T PuzzleProgress<T>() => (T)Field(PuzzleController, "Progress");
+
+        // The value of an instance field of target or of a base type, public or not.
+        public static object Field(object target, string name)
+        {
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (f != null)
+                {
+                    return f.GetValue(target);
+                }
+            }
+            throw new MissingFieldException(name);
         }
 
         // Ends this run and starts the game again on the same data folder, as a second run of the player.

@@ -43,15 +43,8 @@ namespace Tests
         // A new user named Alice opens the level menu with Play, choosing Normal in the Difficulty panel.
         private static GameHarness Menu()
         {
-            var game = new GameHarness();
-            game.RunUntil(() => game.Find("Canvas/ProfilePanelGui/NameRequestPanel/NameInputField")?.GetComponent<UnityEngine.UI.InputField>().text.Length > 0);
-            game.Type("Canvas/ProfilePanelGui/NameRequestPanel/NameInputField", "Alice");
-            game.Click("Canvas/ProfilePanelGui/NameRequestPanel/NameOkButton");
-            game.RunUntil(() => game.Find("Canvas/MainPanelGui/PlayButton") != null);
-            Assert.True(game.Click("Canvas/MainPanelGui/PlayButton"));
-            game.RunUntil(() => game.Find("Canvas/DifficultyPanelGui/NormalButton") != null);
-            game.Click("Canvas/DifficultyPanelGui/NormalButton");
-            game.Click("Canvas/DifficultyPanelGui/OkButton");
+            var game = GameHarness.NewPlayer();
+            game.Play("NormalButton");
             WaitForLevelMenu(game);
             return game;
         }

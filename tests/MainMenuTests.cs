@@ -12,7 +12,7 @@ namespace Tests
 {
     public class MainMenuTests
     {
-        private const string NameRequest = "Canvas/ProfilePanelGui/NameRequestPanel";
+        private const string NameRequest = GameHarness.NameRequest;
         private const string Profiles = "Canvas/ProfilePanelGui/MainProfilePanel";
         private const string Greeting = "Canvas/GreetingPanel/GreetingText";
         private const string Settings = "Canvas/SettingsPanelGui/SettingsWindowPanelGui";
@@ -23,26 +23,6 @@ namespace Tests
         private static StateMachineData Data => MainMono._stateMachine.StateMachineData;
 
         private static string Localized(LocalizedTextType type) => MainMono.GetDataBase().GetLocalizedText(type);
-
-        private static void WaitForNameRequest(GameHarness game)
-        {
-            game.RunUntil(() => game.Find(NameRequest + "/NameInputField")?.GetComponent<InputField>().text.Length > 0);
-        }
-
-        private static void EnterName(GameHarness game, string name)
-        {
-            WaitForNameRequest(game);
-            game.Type(NameRequest + "/NameInputField", name);
-            Assert.True(game.Click(NameRequest + "/NameOkButton"));
-            game.RunUntil(() => game.Find(NameRequest) == null);
-        }
-
-        private static GameHarness StartedGame()
-        {
-            var game = new GameHarness();
-            EnterName(game, "Alice");
-            return game;
-        }
 
         private static void WaitForMenu(GameHarness game)
         {
@@ -64,18 +44,18 @@ namespace Tests
         public void ProfilesAreCreatedSelectedRemovedAndKeptForTheNextRun()
         {
             using var game = new GameHarness();
-            WaitForNameRequest(game);
+            game.WaitForNameRequest();
             Assert.False(game.Click(NameRequest + "/NameCloseButton"));
-            EnterName(game, "Alice");
+            game.EnterName("Alice");
             foreach (var name in new[] { "Bob", "Carol" })
             {
                 Open(game, "Canvas/MainPanelGui/ProfileButton", Profiles);
                 Open(game, Profiles + "/CreateButton", NameRequest);
-                WaitForNameRequest(game);
+                game.WaitForNameRequest();
                 game.Type(NameRequest + "/NameInputField", "Alice");
                 Assert.False(game.Click(NameRequest + "/NameOkButton"));
                 Assert.Equal(Localized(LocalizedTextType.nameErrorExist), game.Text(NameRequest + "/ErrorFrame/ErrorText"));
-                EnterName(game, name);
+                game.EnterName(name);
             }
             Assert.Equal("Welcome, Carol!", game.Text(Greeting));
 
@@ -116,7 +96,7 @@ namespace Tests
         [Fact]
         public void SettingsAreSavedAndReadBackOnTheNextRun()
         {
-            using var game = StartedGame();
+            using var game = GameHarness.NewPlayer();
             Open(game, "Canvas/MainPanelGui/SettingsButton", Settings + "/OkButton");
             Drag(game, "SoundSlider", 180);
             Drag(game, "MusicSlider", -180);
@@ -155,7 +135,7 @@ namespace Tests
         [Fact]
         public void LanguageSwitchesToFrenchAndBackAndIsKept()
         {
-            using var game = StartedGame();
+            using var game = GameHarness.NewPlayer();
             SwitchLanguage(game, 1);
             Assert.Equal("Réglages", game.Text(Settings + "/CaptionFrame/Caption"));
             Assert.Equal("Bienvenue, Alice !", game.Text(Greeting));
@@ -173,7 +153,7 @@ namespace Tests
         [Fact]
         public void PlayWithoutDifficultyAsksForItThenGoesToTheLevelMenu()
         {
-            using var game = StartedGame();
+            using var game = GameHarness.NewPlayer();
             Open(game, "Canvas/MainPanelGui/PlayButton", Difficulty + "/OkButton");
             Assert.True(game.Click(Difficulty + "/EasyButton"));
             Assert.True(game.Click(Difficulty + "/OkButton"));
@@ -184,7 +164,7 @@ namespace Tests
         [Fact]
         public void HelpTurnsItsNinePagesByArrowsAndDotsAndOkReturnsToTheGreeting()
         {
-            using var game = StartedGame();
+            using var game = GameHarness.NewPlayer();
             var logo = game.Find("Canvas/LogoPersPanelGui").GetComponent<CanvasGroup>();
             var greeting = game.Find("Canvas/GreetingPanel").GetComponent<CanvasGroup>();
             game.RunUntil(() => logo.alpha == 1 && greeting.alpha == 1);
@@ -204,7 +184,7 @@ namespace Tests
         [Fact]
         public void CloseAsksToConfirmCancelStaysAndOkQuits()
         {
-            using var game = StartedGame();
+            using var game = GameHarness.NewPlayer();
             Open(game, "Canvas/MainTopRightPanelGui/CloseButton", Dialogue);
             Assert.Equal(Localized(LocalizedTextType.WarningExitMessage), game.Text(Dialogue + "/Caption"));
             Assert.True(game.Click(Dialogue + "/CancelButton"));
@@ -219,7 +199,7 @@ namespace Tests
         public void NameCheckRefusesBlankAndUsedNamesAndRemovalMovesLaterSlotsDown()
         {
             using var game = new GameHarness();
-            WaitForNameRequest(game);
+            game.WaitForNameRequest();
             var profiles = Data.ProfileManager;
             foreach (var name in new[] { "Ann", "Ben", "Cid", "Dan", "Eve" })
             {

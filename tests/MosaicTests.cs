@@ -28,16 +28,9 @@ namespace Tests
         // A new user picks the difficulty in the main menu, opens 1.1 from the level menu and closes the tutorial message.
         private static GameHarness Mosaic(string difficultyButton)
         {
-            var game = new GameHarness();
-            game.RunUntil(() => game.Find("Canvas/ProfilePanelGui/NameRequestPanel/NameInputField")?.GetComponent<UnityEngine.UI.InputField>().text.Length > 0);
-            game.Type("Canvas/ProfilePanelGui/NameRequestPanel/NameInputField", "Alice");
-            game.Click("Canvas/ProfilePanelGui/NameRequestPanel/NameOkButton");
-            game.RunUntil(() => game.Find("Canvas/MainPanelGui/PlayButton") != null);
-            game.Click("Canvas/MainPanelGui/PlayButton");
-            game.RunUntil(() => game.Find("Canvas/DifficultyPanelGui/OkButton") != null);
-            game.Click("Canvas/DifficultyPanelGui/" + difficultyButton);
-            game.Click("Canvas/DifficultyPanelGui/OkButton");
-            game.RunUntil(() => game.Scene == "levelMenuState" && game.Find(Boxes + 7) != null);
+            var game = GameHarness.NewPlayer();
+            game.Play(difficultyButton);
+            game.RunUntil(() => game.Find(Boxes + 7) != null);
             game.Frames(60);
             game.Click(Boxes + 7);
             game.RunUntil(() => game.Find(Canvas + "/MessagePanelGui(Clone)/MainPanel/OkButton") != null);

@@ -22,18 +22,10 @@ namespace Tests
         private static GameHarness StartWithConfig(string key, string value)
         {
             var game = new GameHarness();
-            var source = Path.Combine(AppContext.BaseDirectory, "Assets");
-            var assets = Path.Combine(game.DataPath, "Assets");
-            foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(assets, Path.GetRelativePath(source, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
+            var assets = GameHarness.CopyAssets(Path.Combine(game.DataPath, "Assets"));
             var config = Path.Combine(assets, "StreamingAssets", "config.txt");
             File.WriteAllLines(config, File.ReadAllLines(config).Select(line => line.StartsWith(key + " ") ? key + " " + value : line));
-            Host.Reset(game.DataPath, assets);
-            new GameObject("MainMono").AddComponent<MainMono>().StartGame = true;
+            game.StartOn(assets);
             return game;
         }
 
@@ -42,10 +34,7 @@ namespace Tests
         // A mobile player who finished levels 1 and 2 (the purchase limit), in the level menu at level 2.
         private static GameHarness LevelMenuAtThePurchaseLimit()
         {
-            var game = new GameHarness(android: true);
-            game.RunUntil(() => game.Find("Canvas/ProfilePanelGui/NameRequestPanel/NameInputField") != null);
-            game.Type("Canvas/ProfilePanelGui/NameRequestPanel/NameInputField", "Alice");
-            game.Click("Canvas/ProfilePanelGui/NameRequestPanel/NameOkButton");
+            var game = GameHarness.NewPlayer(android: true);
             var profiles = MainMono._stateMachine.StateMachineData.ProfileManager;
             profiles.SetGameplayMode(GameplayMode.Normal);
             profiles.CompleteSublevel(new LevelNumber(new Index1<LevelSet>(1), GameplayHelper.MainSubevelIndex), 3);
@@ -103,17 +92,8 @@ namespace Tests
         [InlineData(false, LockStatus.None, 4)]
         public void MobileLocksLevelsFromThePurchaseLimitOn(bool android, LockStatus fromLimit, int unlocked)
         {
-            Host.Reset(Path.Combine(Path.GetTempPath(), "ruletests-" + Guid.NewGuid().ToString("N")));
             PlatformHelper.Android = android;
-            var data = new StateMachineData();
-            data.AssetBundleManager.Init();
-            for (int frame = 0; frame < 100 && data.AssetBundleManager.InProcess; frame++)
-            {
-                Host.Step();
-                data.AssetBundleManager.OnUpdate();
-            }
-            data.InitData();
-            var profiles = data.ProfileManager;
+            var profiles = GameHarness.LoadData().ProfileManager;
             profiles.Create("Alice");
             for (int level = 1; level <= 3; level++)
                 profiles.CompleteSublevel(new LevelNumber(new Index1<LevelSet>(level), GameplayHelper.MainSubevelIndex), 3);
@@ -148,9 +128,8 @@ namespace Tests
             try
             {
                 using var game = StartWithConfig("promo_portal", "http://127.0.0.1:" + port + "/");
-                game.RunUntil(() => game.Find("Canvas/ProfilePanelGui/NameRequestPanel/NameInputField") != null && PromoService.Instance.IsReady);
-                game.Type("Canvas/ProfilePanelGui/NameRequestPanel/NameInputField", "Alice");
-                game.Click("Canvas/ProfilePanelGui/NameRequestPanel/NameOkButton");
+                game.RunUntil(() => game.Find(GameHarness.NameRequest) != null && PromoService.Instance.IsReady);
+                game.EnterName("Alice");
                 game.RunUntil(() => game.Find("Canvas/UiMenuLayoutGui/MoreGamesButton") != null);
                 game.Click("Canvas/UiMenuLayoutGui/MoreGamesButton");
                 game.RunUntil(() => game.Find("Canvas/UiMoreGamesGui/Panel/HideButton") != null);

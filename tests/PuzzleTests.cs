@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using DataBaseLib;
 using GameLogic;
 using UnityEngine;
-using Utils;
 using Xunit;
 
 namespace Tests
@@ -16,7 +14,7 @@ namespace Tests
         [Fact]
         public void AssembleIsSolvedBySwappingTiles() => Play(1, game =>
         {
-            var progress = Progress<Puzzle1Progress>();
+            var progress = GameHarness.PuzzleProgress<Puzzle1Progress>();
             foreach (var right in progress.Array.TraverseIndex().ToList())
             {
                 var at = progress.Array.Get(right);
@@ -32,7 +30,7 @@ namespace Tests
         [Fact]
         public void VisualMemoryIsSolvedByOpeningEqualImages() => Play(2, game =>
         {
-            var progress = Progress<Puzzle2Progress>();
+            var progress = GameHarness.PuzzleProgress<Puzzle2Progress>();
             foreach (var group in progress.Array.TraverseIndex().GroupBy(i => progress.Array.Get(i).Value).ToList())
             {
                 foreach (var cell in group)
@@ -46,7 +44,7 @@ namespace Tests
         [Fact]
         public void SubRefractionIsSolvedByRotatingTiles() => Play(3, game =>
         {
-            var progress = Progress<Puzzle3Progress>();
+            var progress = GameHarness.PuzzleProgress<Puzzle3Progress>();
             foreach (var cell in progress.Array.TraverseIndex().ToList())
             {
                 for (var turn = progress.Array.Get(cell); turn % 4 != 0; turn++)
@@ -59,7 +57,7 @@ namespace Tests
         [Fact]
         public void LightProjectionIsSolvedByDraggingTilesIntoTheHole() => Play(4, game =>
         {
-            var progress = Progress<Puzzle4Progress>();
+            var progress = GameHarness.PuzzleProgress<Puzzle4Progress>();
             var board = Board(progress.Array, progress.Row, progress.Column);
             var holeTiles = progress.HoleArray.TraverseIndex().Select(h => board[progress.HoleArray[h].Row * progress.Column + progress.HoleArray[h].Column]).ToArray();
             foreach (var (from, to) in SlideSolution(board, progress.Column, holeTiles))
@@ -71,7 +69,7 @@ namespace Tests
         [Fact]
         public void WireConnectionIsSolvedByShiftingRowsAndColumns() => Play(5, game =>
         {
-            var progress = Progress<Puzzle5Progress>();
+            var progress = GameHarness.PuzzleProgress<Puzzle5Progress>();
             foreach (var (horizontal, line, shift) in ShiftSolution(Board(progress.Array, progress.Row, progress.Column), progress.Row, progress.Column))
             {
                 if (horizontal)
@@ -89,7 +87,7 @@ namespace Tests
         [Fact]
         public void InfoShowsTheHelpAndCloseReturnsToTheLevelMenu()
         {
-            using var game = Open(1);
+            using var game = GameHarness.OpenPuzzle(1);
             Assert.True(game.Click("Canvas/PuzzleTopLeftPanelGui/InfoButton"));
             game.RunUntil(() => game.Find("Canvas/PuzzleHelpPanelGui/OkButton") != null);
             Assert.Equal(Localized(LocalizedTextType.PuzzleDescription01), game.Text("Canvas/PuzzleHelpPanelGui/Description"));
@@ -105,7 +103,7 @@ namespace Tests
         // Solves level's puzzle, then: the completed panel, a click, the win panel with the coins, three stars kept, the level menu.
         static void Play(int level, Action<GameHarness> solve)
         {
-            using var game = Open(level);
+            using var game = GameHarness.OpenPuzzle(level);
             var money = Profile.CurrentProfile.Money;
             solve(game);
             game.RunUntil(() => game.Find("Canvas/PuzzleCompletedPanelGui") != null);
@@ -122,62 +120,11 @@ namespace Tests
             Assert.Empty(Host.Errors);
         }
 
-        // A new user completes sublevels 1-7 of levels 1..level (through the ProfileManager) and opens the puzzle box of the level's page.
-        static GameHarness Open(int level)
-        {
-            var game = new GameHarness();
-            game.RunUntil(() => game.Find("Canvas/ProfilePanelGui/NameRequestPanel/NameInputField") != null);
-            game.Type("Canvas/ProfilePanelGui/NameRequestPanel/NameInputField", "Alice");
-            game.Click("Canvas/ProfilePanelGui/NameRequestPanel/NameOkButton");
-            game.RunUntil(() => game.Find("Canvas/MainPanelGui/PlayButton") != null);
-            game.Click("Canvas/MainPanelGui/PlayButton");
-            game.RunUntil(() => game.Find("Canvas/DifficultyPanelGui/NormalButton") != null);
-            game.Click("Canvas/DifficultyPanelGui/NormalButton");
-            game.Click("Canvas/DifficultyPanelGui/OkButton");
-            game.RunUntil(() => game.Scene == "levelMenuState" && game.Find(PuzzleBox) != null);
-            for (var l = 1; l <= level; l++)
-            {
-                for (var sublevel = 1; sublevel <= 7; sublevel++)
-                {
-                    Profile.CompleteSublevel(new LevelNumber(new Index1<LevelSet>(l), new Index1<SublevelSet>(sublevel)), 3);
-                }
-            }
-            foreach (var page in new[] { 1, level }.Distinct())
-            {
-                var box = game.Find(PuzzleBox);
-                var dot = "Canvas/LevelPanelGui/DotPanel/PageDot_" + page;
-                game.RunUntil(() => game.Find(dot)?.GetComponent<UnityEngine.UI.Button>().interactable == true);
-                game.Click(dot);
-                game.RunUntil(() => game.Scene == "levelMenuState" && game.Find(PuzzleBox) != null && game.Find(PuzzleBox) != box);
-            }
-            game.RunUntil(() => game.Find(PuzzleBox)?.GetChildNullable("IconPuzzleCurrent")?.activeSelf == true);
-            Assert.True(game.Click(PuzzleBox));
-            game.RunUntil(() => game.Scene == "puzzleState");
-            game.Frames(30);
-            return game;
-        }
-
         static string Localized(LocalizedTextType type) => MainMono.GetDataBase().GetLocalizedText(type);
 
         static ProfileManager Profile => MainMono._stateMachine.StateMachineData.ProfileManager;
 
         static LevelNumber PuzzleOf(int level) => new LevelNumber(new Index1<LevelSet>(level), new Index1<SublevelSet>(8));
-
-        const string PuzzleBox = "Canvas/LevelBoxContainerGui/Container/LevelBoxGui(Clone)#0";
-
-        static T Progress<T>() => (T)Field(Field(Field(MainMono._stateMachine, "State"), "PuzzleController"), "Progress");
-
-        static object Field(object target, string name)
-        {
-            for (var type = target.GetType(); ; type = type.BaseType)
-            {
-                var field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (field != null)
-                {
-                    return field.GetValue(target);
-                }
-            }
-        }
 
         // Puts the mouse over the centre of the puzzle cell, where the camera ray meets the tile colliders.
         static void MouseAt(int row, int column)

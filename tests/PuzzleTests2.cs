@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using GameLogic;
 using UnityEngine;
 using Xunit;
@@ -11,57 +10,7 @@ namespace Tests
     // Puzzles 6 to 10 opened from their level's sublevel 8 and solved with the mouse, to the win panel.
     public class PuzzleTests2
     {
-        private static object Field(object target, string name)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    return f.GetValue(target);
-                }
-            }
-            throw new MissingFieldException(name);
-        }
-
-        private static object Controller => Field(Field(MainMono._stateMachine, "State"), "PuzzleController");
-
-        private static T Progress<T>() => (T) Field(Controller, "Progress");
-
-        private static bool Idle => !((FxController) Field(Controller, "FxController")).InProcess();
-
-        // Opens sublevel 8 of the level from the level menu, its earlier sublevels completed through the ProfileManager.
-        private static GameHarness Open(int level)
-        {
-            var game = new GameHarness();
-            game.RunUntil(() => game.Find("Canvas/ProfilePanelGui/NameRequestPanel/NameInputField") != null);
-            game.Type("Canvas/ProfilePanelGui/NameRequestPanel/NameInputField", "Alice");
-            game.Click("Canvas/ProfilePanelGui/NameRequestPanel/NameOkButton");
-            game.Frames(10);
-            var profileManager = MainMono._stateMachine.StateMachineData.ProfileManager;
-            profileManager.SetGameplayMode(GameplayMode.Normal);
-            for (var l = 1; l <= level; l++)
-            {
-                for (var sub = 1; sub <= 7; sub++)
-                {
-                    var number = new LevelNumber(new Index1<LevelSet>(l), new Index1<SublevelSet>(sub));
-                    profileManager.CompleteSublevel(number, 3);
-                    profileManager.SyncSublevel(number);
-                }
-            }
-            profileManager.CurrentProfile.AchievementListLogic.ForEach(profileManager.SyncAchievementVisual);
-            profileManager.SetCurrentLevelIndex(new Index1<LevelSet>(level));
-            game.Click("Canvas/MainPanelGui/PlayButton");
-            game.RunUntil(() => game.Scene == "levelMenuState");
-            // the menu shows the puzzle box unlocking
-            var box = "Canvas/LevelBoxContainerGui/Container/LevelBoxGui(Clone)";
-            game.RunUntil(() => game.Find(box + "/IconPuzzleCurrent") != null);
-            game.Frames(30);
-            game.Click(box + "#0");
-            game.RunUntil(() => game.Scene == "puzzleState");
-            game.Frames(30);
-            return game;
-        }
+        private static bool Idle => !((FxController) GameHarness.Field(GameHarness.PuzzleController, "FxController")).InProcess();
 
         // Plays the next move until there is none.
         private static void Solve<T>(Func<T> next, Action<T> play) where T : class
@@ -133,8 +82,8 @@ namespace Tests
         [Fact]
         public void ColorMatchingIsSolvedByDraggingRowsAndColumns()
         {
-            using var game = Open(6);
-            var p = Progress<Puzzle6Progress>();
+            using var game = GameHarness.OpenPuzzle(6);
+            var p = GameHarness.PuzzleProgress<Puzzle6Progress>();
             Solve(() => PuzzleMoves2.Next6(p), move =>
             {
                 var cell = new Index2<RealCoord>(p.RowArray[new Index1<RightRow>(move.Tile.Row)].Value, p.ColumnArray[new Index1<RightColumn>(move.Tile.Column)].Value);
@@ -154,8 +103,8 @@ namespace Tests
         [Fact]
         public void SortingIsSolvedByDraggingTilesOntoNeighbours()
         {
-            using var game = Open(7);
-            var p = Progress<Puzzle7Progress>();
+            using var game = GameHarness.OpenPuzzle(7);
+            var p = GameHarness.PuzzleProgress<Puzzle7Progress>();
             Solve(() => PuzzleMoves2.Next7(p), move => Drag(game, move.Item1, Step(move.Item1, move.Item2)));
             Win(game, 7);
         }
@@ -163,8 +112,8 @@ namespace Tests
         [Fact]
         public void PushIsSolvedBySelectingAndClickingInTheSameLine()
         {
-            using var game = Open(8);
-            var p = Progress<Puzzle8Progress>();
+            using var game = GameHarness.OpenPuzzle(8);
+            var p = GameHarness.PuzzleProgress<Puzzle8Progress>();
             Solve(() => PuzzleMoves2.Next8(p), move =>
             {
                 Drag(game, p.Array[move.Item1]);
@@ -176,8 +125,8 @@ namespace Tests
         [Fact]
         public void ImageSwapperIsSolvedByDraggingTilesOntoDiagonalNeighbours()
         {
-            using var game = Open(9);
-            var p = Progress<Puzzle9Progress>();
+            using var game = GameHarness.OpenPuzzle(9);
+            var p = GameHarness.PuzzleProgress<Puzzle9Progress>();
             Solve(() => PuzzleMoves2.Next9(p), move => Drag(game, move.Item1, Step(move.Item1, move.Item2)));
             Win(game, 9);
         }
@@ -185,8 +134,8 @@ namespace Tests
         [Fact]
         public void JigsawIsSolvedByLiftingTilesAndDroppingThemOnColumns()
         {
-            using var game = Open(10);
-            var p = Progress<Puzzle10Progress>();
+            using var game = GameHarness.OpenPuzzle(10);
+            var p = GameHarness.PuzzleProgress<Puzzle10Progress>();
             Solve(() => PuzzleMoves2.Next10(p), move => Drag(game, move.Item1, Step(move.Item1, new Index2<RealCoord>(1, move.Item2))));
             if (!p.Complete)
             {

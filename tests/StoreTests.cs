@@ -21,17 +21,6 @@ namespace Tests
             return new LevelNumber(new Index1<LevelSet>(level), new Index1<SublevelSet>(sublevel));
         }
 
-        // A new player named Alice on the main menu.
-        private static GameHarness StartAtMainMenu()
-        {
-            var game = new GameHarness();
-            game.RunUntil(() => game.Find("Canvas/ProfilePanelGui/NameRequestPanel/NameInputField")?.GetComponent<InputField>().text.Length > 0);
-            game.Type("Canvas/ProfilePanelGui/NameRequestPanel/NameInputField", "Alice");
-            game.Click("Canvas/ProfilePanelGui/NameRequestPanel/NameOkButton");
-            game.RunUntil(() => game.Find("Canvas/ProfilePanelGui/NameRequestPanel") == null);
-            return game;
-        }
-
         private static void EnterStore(GameHarness game)
         {
             game.Click("Canvas/MainPanelGui/StoreButton");
@@ -42,7 +31,7 @@ namespace Tests
         [Fact]
         public void CoinsFromWinsBuyABonusUpgradeAndAnItemThatShowsInTheStore()
         {
-            using var game = StartAtMainMenu();
+            using var game = GameHarness.NewPlayer();
             foreach (var sublevel in new[] { 1, 2, 3, 4, 5, 6, 7, 8 })
             {
                 Profile.CompleteSublevel(Sublevel(1, sublevel), 3);
@@ -98,7 +87,7 @@ namespace Tests
         [Fact]
         public void ThreeStarsOnTheListedSublevelsEarnAnAchievementThatTheStoreShowsWithItsTooltip()
         {
-            using var game = StartAtMainMenu();
+            using var game = GameHarness.NewPlayer();
             // "First steps": the first three mosaics of level 1 with three stars
             foreach (var sublevel in new[] { 1, 2, 3 })
             {
@@ -137,7 +126,7 @@ namespace Tests
         [Fact]
         public void EyeBoughtToLevelThreeOpensThreeCellsInAMosaic()
         {
-            using var game = StartAtMainMenu();
+            using var game = GameHarness.NewPlayer();
             Profile.SetGameplayMode(GameplayMode.Normal);
             Profile.CurrentProfile.Money = 1480;
             Profile.UpgradeBonus(BonusType.Eye);
@@ -164,15 +153,7 @@ namespace Tests
         // The game's data as StateMachineData loads it, with a new profile "Bob" (rule tests, no frame loop).
         private static StateMachineData NewPlayer()
         {
-            Host.Reset(Path.Combine(Path.GetTempPath(), "storetests-" + Guid.NewGuid().ToString("N")));
-            var data = new StateMachineData();
-            data.AssetBundleManager.Init();
-            while (data.AssetBundleManager.InProcess)
-            {
-                Host.Step();
-                data.AssetBundleManager.OnUpdate();
-            }
-            data.InitData();
+            var data = GameHarness.LoadData();
             data.ProfileManager.Create("Bob");
             return data;
         }
