@@ -128,6 +128,12 @@ namespace Tests
             try
             {
                 using var game = StartWithConfig("promo_portal", "http://127.0.0.1:" + port + "/");
+                // the portal answers in real time, faster or slower than the frames run: wait up to 10 s for it
+                for (var i = 0; i < 1000 && PromoService.Instance?.IsReady != true; i++)
+                {
+                    Host.Step();
+                    System.Threading.Thread.Sleep(10);
+                }
                 game.RunUntil(() => game.Find(GameHarness.NameRequest) != null && PromoService.Instance.IsReady);
                 game.EnterName("Alice");
                 game.RunUntil(() => game.Find("Canvas/UiMenuLayoutGui/MoreGamesButton") != null);
