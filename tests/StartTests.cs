@@ -14,6 +14,10 @@ namespace Tests
         public void FirstRunAsksForANameThenCreatesTheProfileAndShowsTheMainPanel()
         {
             using var game = new GameHarness();
+            // the splash screen stays for its 2 s (60 frames) before the bundles load and the main menu opens
+            game.Frames(55);
+            Assert.Equal("splashScreenState", game.Scene);
+            Assert.NotNull(game.Find("SplashScreenQuad"));
             // the name request pre-fills a default name a few frames after it opens
             game.RunUntil(() => game.Find(NameRequest + "/NameInputField")?.GetComponent<InputField>().text.Length > 0);
             Assert.Equal("mainMenuState", game.Scene);

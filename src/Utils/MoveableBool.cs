@@ -1,6 +1,6 @@
 namespace Utils
 {
-    // a 0..1 value that runs towards 1 (true) or 0 (false)
+    // a 0..1 value that runs towards 1 (true) or 0 (false); the versions report a run reaching 0 or 1
     public class MoveableBool
     {
         private float SpeedUp = 1;
@@ -38,7 +38,13 @@ namespace Utils
         public void Set(bool visible, bool noAnimate = false, bool skip = false)
         {
             ValueBool = visible;
-            if (noAnimate || skip) ValueFloat = visible ? 1 : 0;
+            if ((noAnimate || skip) && ValueFloat != (visible ? 1 : 0))
+            {
+                // a jump is no run: the versions take the new value without reporting a change
+                ValueFloat = visible ? 1 : 0;
+                IsZeroVersionValue = new VersionBool(IsZero());
+                IsOneVersionValue = new VersionBool(IsOne());
+            }
         }
 
         public bool NoZero()
