@@ -153,6 +153,24 @@ namespace Tests
         }
 
         [Fact]
+        public void FileModeMovesALevelAndPlayOpensALevelTheProfileHasNotReached()
+        {
+            using var game = StartEditor();
+            MainMono._stateMachine.StateMachineData.ProfileManager.SetGameplayMode(GameplayMode.Normal);
+            Press(game, "File");
+            Press(game, "D");
+            game.Frames(1);
+            Assert.True(GUI.Controls.IndexOf(("Label", "level_1_2")) < GUI.Controls.IndexOf(("Label", "level_1_1")));
+            Press(game, "Select");
+            Press(game, "level_1_2");
+            Press(game, "PLAY");
+            game.RunUntil(() => game.Scene == "mosaicState");
+            Press(game, "BACK TO EDITOR");
+            game.RunUntil(() => game.Scene == "editorState" && Shows("Button", "PLAY"));
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
         public void LevelMenuCheatCompletesASublevelWithThreeStars()
         {
             using var game = GameHarness.NewPlayer("Alice", assetsPath: Assets);

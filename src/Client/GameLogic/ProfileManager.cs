@@ -581,7 +581,7 @@ namespace GameLogic
         public bool ExistMoneyReward(LevelNumber levelNumber)
         {
             SublevelState state = GetSublevelState(levelNumber);
-            return state.StateTypeLogic != SublevelStateType.Completed;
+            return state == null || state.StateTypeLogic != SublevelStateType.Completed;
         }
 
         public int GetCurrentProfileMoney()

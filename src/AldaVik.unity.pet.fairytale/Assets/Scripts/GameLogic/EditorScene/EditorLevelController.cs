@@ -288,7 +288,7 @@ namespace GameLogic
 
 		private void FileModeGui()
 		{
-			foreach (LevelNumber levelNumber in StateMachineData.LevelDataBase.LevelList)
+			foreach (LevelNumber levelNumber in StateMachineData.LevelDataBase.LevelList.ToArray())
 			{
 				LevelPair levelPair
 					= StateMachineData.LevelDataBase.Get(levelNumber);
