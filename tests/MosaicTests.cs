@@ -69,7 +69,7 @@ namespace Tests
             game.Frames(15);
         }
 
-        private static int Count(string name) => Host.Dump().Split('\n').Count(line => line.Trim() == name);
+        private static int Count(string name) => Host.Dump().Split('\n').Count(line => line.Trim().Split(" ")[0] == name);
 
         private static string Life(GameHarness game) => game.Text(Right + "/BonusLife/LifeCount");
 
@@ -144,7 +144,7 @@ namespace Tests
             Assert.Equal(dots + 1, Count("CellDotPref(Clone)"));
             Drag(game, (1, 0), (1, 4));
             Assert.Equal(5, Count("CellColorPref(Clone)"));
-            Assert.Contains(Host.Dump().Split('\n'), line => line.Trim() == "GroupCompletedMark");
+            Assert.Contains(Host.Dump().Split('\n'), line => line.Trim().Split(" ")[0] == "GroupCompletedMark");
 
             // the mode button swaps the buttons: left now dots, right fills
             game.Click(Grid + "/MosaicGridCanvasPref(Clone)/Root/ModeButtonState");

@@ -257,7 +257,7 @@ namespace UnityEngine
             return Camera.main.WorldToScreenPoint(Require(path).transform.position);
         }
 
-        // The active objects, one a line indented by depth, with their UI texts: what the screen shows.
+        // The active objects, one a line indented by depth, with their UI texts and what their renderers show: what the screen shows.
         public static string Dump()
         {
             var sb = new StringBuilder();
@@ -271,6 +271,9 @@ namespace UnityEngine
         static void Dump(StringBuilder sb, Transform t, int depth)
         {
             sb.Append(' ', depth * 2).Append(t.name);
+            var camera = Camera.main;
+            var shown = false;
+            var drawn = false;
             foreach (var c in t.gameObject.components)
             {
                 if (c is Text text && !string.IsNullOrEmpty(text.text))
@@ -285,12 +288,28 @@ namespace UnityEngine
                 {
                     sb.Append(" (button)");
                 }
-                else if (c is Collider collider && collider.enabled && Camera.main != null)
+                else if (c is Collider collider && collider.enabled)
                 {
-                    // where a clickable scene object (a puzzle tile) shows: its screen pixel, for "mouse X Y"
-                    var p = Camera.main.WorldToScreenPoint(t.position);
-                    sb.Append(" @").Append((int) Math.Round(p.x)).Append(',').Append((int) Math.Round(p.y));
+                    shown = true;
                 }
+                else if (c is Renderer renderer && camera != null && !drawn)
+                {
+                    // what a renderer shows: its material (a puzzle tile's picture) and its turn on the screen, counterclockwise
+                    sb.Append(" <").Append(renderer.material.name).Append('>');
+                    var up = t.rotation * new Vector3(0, 1, 0);
+                    var turn = (int) Math.Round(Math.Atan2(-Vector3.Dot(up, camera.transform.rotation * new Vector3(1, 0, 0)), Vector3.Dot(up, camera.transform.rotation * new Vector3(0, 1, 0))) * 180 / Math.PI);
+                    if (turn != 0)
+                    {
+                        sb.Append(" turn ").Append(turn);
+                    }
+                    shown = drawn = true;
+                }
+            }
+            if (shown && camera != null)
+            {
+                // where a clickable or drawn scene object (a puzzle tile) shows: its screen pixel, for "mouse X Y"
+                var p = camera.WorldToScreenPoint(t.position);
+                sb.Append(" @").Append((int) Math.Round(p.x)).Append(',').Append((int) Math.Round(p.y));
             }
             sb.AppendLine();
             foreach (var child in t.children)
