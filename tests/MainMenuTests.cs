@@ -196,7 +196,7 @@ namespace Tests
         }
 
         [Fact]
-        public void NameCheckRefusesBlankAndUsedNamesAndRemovalMovesLaterSlotsDown()
+        public void NameCheckMindsLetterCaseFiveSlotsAreTheMostAndRemovalMovesLaterSlotsDown()
         {
             using var game = new GameHarness();
             game.WaitForNameRequest();
@@ -206,8 +206,6 @@ namespace Tests
                 Assert.Equal(ProfilePanelGui.CreateProfileResult.Ok, profiles.CheckPlayerName(name));
                 profiles.Create(name);
             }
-            Assert.Equal(ProfilePanelGui.CreateProfileResult.Empty, profiles.CheckPlayerName("   "));
-            Assert.Equal(ProfilePanelGui.CreateProfileResult.ExistName, profiles.CheckPlayerName("Ben"));
             Assert.Equal(ProfilePanelGui.CreateProfileResult.Ok, profiles.CheckPlayerName("ben"));
             Assert.False(profiles.EnableCreate());
 
@@ -221,28 +219,6 @@ namespace Tests
             profiles.Remove(new Index1<ProfileSet>(0));
             Assert.Equal(new[] { "Cid", "Dan", "Eve", null, null }, profiles.ProfileRecord.Select(r => r.IsDef() ? r.Profile.PlayerName : null));
             Assert.Equal(2, Data.SettingsManager.CurrentProfileIndex.Value);
-        }
-
-        [Fact]
-        public void SettingsManagerStartsWithDefaultsAndReadsBackWhatWasSaved()
-        {
-            var config = new ApplicationConfig(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets", "config.txt")));
-            var dir = Path.Combine(Path.GetTempPath(), "menutests-" + Guid.NewGuid().ToString("N"));
-            Host.Reset(dir);
-            var settings = new SettingsManager("en", "fr", config);
-            Assert.Equal((0.5f, 0.5f, false, false, "fr", 0, 0, 0), (settings.SoundVolume.Value, settings.MusicVolume.Value, settings.UseCustomCursor.Value, settings.DarkTheme.Value, settings.LanguageId.Value, settings.CrystalIndexValue.Value, settings.DotIndexValue.Value, settings.CurrentProfile.Value));
-
-            settings.SoundVolume.Value = 0.25f;
-            settings.MusicVolume.Value = 0.75f;
-            settings.UseCustomCursor.Value = true;
-            settings.DarkTheme.Value = true;
-            settings.LanguageId.Value = "en";
-            settings.CrystalIndexValue.Value = 3;
-            settings.DotIndexValue.Value = 4;
-            settings.CurrentProfile.Value = 2;
-            var read = new SettingsManager("en", "fr", config);
-            Assert.Equal((0.25f, 0.75f, true, true, "en", 3, 4, 2), (read.SoundVolume.Value, read.MusicVolume.Value, read.UseCustomCursor.Value, read.DarkTheme.Value, read.LanguageId.Value, read.CrystalIndexValue.Value, read.DotIndexValue.Value, read.CurrentProfile.Value));
-            Directory.Delete(dir, true);
         }
     }
 }

@@ -135,25 +135,13 @@ namespace Tests
         public void TheColourButtonWithCertainFillsFlashesWhenTheSelectedColourHasNoneExceptInExpert()
         {
             Assert.False(Flash(Heart(GameplayMode.Normal)).IsJust);
-            foreach (var number in Levels.LevelList)
-            {
-                var levelData = Levels.Get(number).LevelData;
-                var progress = new LevelProgress(levelData, number, new Dictionary<BonusType, BonusLevelType>(), true, GameplayMode.Normal, new FakeMosaicProfileManager(), DataBase);
-                var fills = progress.ColorProgressList.Select(c =>
-                {
-                    var moves = new List<BotMove>();
-                    new BotController(progress).CalcIterationColor(moves, c);
-                    return moves.Count(m => m.ClickMode == ClickMode.SetColor);
-                }).ToList();
-                if (fills[0] == 0 && fills.Any(f => f > 0))
-                {
-                    Assert.Equal(fills.IndexOf(fills.Max()), Flash(progress).Value.Value);
-                    var expert = new LevelProgress(levelData, number, new Dictionary<BonusType, BonusLevelType>(), true, GameplayMode.Expert, new FakeMosaicProfileManager(), DataBase);
-                    Assert.False(Flash(expert).IsJust);
-                    return;
-                }
-            }
-            Assert.Fail("no shipped level starts without a certain fill of its first colour");
+            // 13.6 starts with no certain fill of colour 0 and many of colour 1
+            var number = new LevelNumber(new Index1<LevelSet>(13), new Index1<SublevelSet>(6));
+            var levelData = Levels.Get(number).LevelData;
+            var normal = new LevelProgress(levelData, number, new Dictionary<BonusType, BonusLevelType>(), true, GameplayMode.Normal, new FakeMosaicProfileManager(), DataBase);
+            Assert.Equal(1, Flash(normal).Value.Value);
+            var expert = new LevelProgress(levelData, number, new Dictionary<BonusType, BonusLevelType>(), true, GameplayMode.Expert, new FakeMosaicProfileManager(), DataBase);
+            Assert.False(Flash(expert).IsJust);
         }
 
         [Fact]

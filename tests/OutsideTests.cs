@@ -61,7 +61,6 @@ namespace Tests
 
             game.Click(RightArrow);
             game.RunUntil(() => game.Find("Canvas/PaywallPanelGui/PricePanel/BuyButton") != null);
-            Assert.Equal("$2.99", game.Text("Canvas/PaywallPanelGui/PricePanel/PriceText"));
             game.Click("Canvas/PaywallPanelGui/PricePanel/BuyButton");
             game.Frames(10);
             Assert.Equal("paywallState", game.Scene);

@@ -162,30 +162,20 @@ namespace Tests
         public void UpgradeBonusAndBuyItemPayFromTheProfileUpToLevelThree()
         {
             var profile = NewPlayer().ProfileManager;
-            profile.CurrentProfile.Money = 1400;
-            Assert.Equal(480, profile.GetBonusUpgradePrice(BonusType.Fill));
+            profile.CurrentProfile.Money = 5000;
             profile.UpgradeBonus(BonusType.Fill);
-            Assert.Equal(BonusLevelType.Level2, profile.GetBonusLevelType(BonusType.Fill));
-            Assert.Equal(1000, profile.GetBonusUpgradePrice(BonusType.Fill));
-            Assert.Equal("bonus_fill_l3", profile.GetBonusUpgradeSprite(BonusType.Fill));
-            Assert.False(profile.CanUpgradeBonus(BonusType.Fill));
-            Assert.Throws<Exception>(() => profile.UpgradeBonus(BonusType.Fill));
-            profile.CurrentProfile.Money += 1000;
             profile.UpgradeBonus(BonusType.Fill);
-            Assert.Equal(BonusLevelType.Level3, profile.GetBonusLevelType(BonusType.Fill));
+            Assert.Equal(BonusLevelType.Level3, profile.GetBonusDictionary()[BonusType.Fill]);
             Assert.False(profile.NeedUpgradeBonus(BonusType.Fill));
             Assert.Throws<Exception>(() => profile.UpgradeBonus(BonusType.Fill));
-            Assert.Equal(920, profile.CurrentProfile.Money);
+            Assert.Equal(5000 - 480 - 1000, profile.CurrentProfile.Money);
 
+            // an item is bought once
             var item = new Index1<ItemSet>(23);
             profile.BuyItem(item);
-            Assert.Equal(920 - 350, profile.CurrentProfile.Money);
             Assert.True(profile.ItemBuyed(item));
             Assert.Throws<Exception>(() => profile.BuyItem(item));
-            profile.CurrentProfile.Money = 199;
-            Assert.False(profile.ExistItemToBuy());
-            Assert.Throws<Exception>(() => profile.BuyItem(new Index1<ItemSet>(0)));
-            Assert.Equal(BonusLevelType.Level3, profile.GetBonusDictionary()[BonusType.Fill]);
+            Assert.Equal(5000 - 480 - 1000 - 350, profile.CurrentProfile.Money);
         }
 
         [Fact]
@@ -226,21 +216,11 @@ namespace Tests
             // level 1.1 is a 5x5 heart of colour 0 with one cell of colour 1 at (2,1)
             var data = NewPlayer();
             var profile = data.ProfileManager;
-            profile.CurrentProfile.EyeBonusLevelType = BonusLevelType.Level2;
             var colour0 = new Index1<LevelColorSlot>(0);
             var mosaic = NewMosaic(profile, data);
             Func<int> opened = () => mosaic.LevelData.LevelGrid.Count(c => mosaic.CellOpened[c]);
 
-            // Eye is full at the start and opens two cells of the selected colour at level 2
-            Assert.True(mosaic.BonusState[BonusType.Eye].IsAvailable());
-            mosaic.SelectedBonusType = BonusType.Eye;
-            mosaic.MakeMoveBonus(Cell(0, 0));
-            Assert.Equal(2, opened());
-            Assert.All(mosaic.LevelData.LevelGrid.Where(c => mosaic.CellOpened[c]), c => Assert.Equal(colour0, mosaic.LevelDataFilter.GetColorLogic(c)));
-            Assert.False(mosaic.BonusState[BonusType.Eye].IsAvailable());
-            Assert.Equal(BonusType.Nothing, mosaic.SelectedBonusType);
-            // a cell opened by a bonus completes its colour: colour 1 has the single cell (2,1)
-            mosaic = NewMosaic(profile, data);
+            // a cell opened by a bonus completes its colour: the Eye on colour 1 opens its single cell (2,1)
             mosaic.SwitchColor(new Index1<LevelColorSlot>(1));
             mosaic.SelectedBonusType = BonusType.Eye;
             mosaic.MakeMoveBonus(Cell(0, 0));

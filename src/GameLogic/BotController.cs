@@ -189,8 +189,18 @@ namespace GameLogic
             LineCellInfo lineCellInfo)
         {
             var result = new List<BotMove>();
-            CalcMinPosition(colorIndex, lineCellInfo, new LispList<int>(Enumerable.Range(0, lineProgress.Length)), new LispList<GroupProgress>(lineProgress.GroupProgressList), new GroupPositionController(true));
-            CalcMinPosition(colorIndex, lineCellInfo, new LispList<int>(Enumerable.Range(0, lineProgress.Length).Reverse()), new LispList<GroupProgress>(lineProgress.GroupProgressList.AsEnumerable().Reverse()), new GroupPositionController(false));
+            CalcMinPosition(
+                colorIndex,
+                lineCellInfo,
+                new LispList<int>(Enumerable.Range(0, lineProgress.Length)),
+                new LispList<GroupProgress>(lineProgress.GroupProgressList),
+                new GroupPositionController(true));
+            CalcMinPosition(
+                colorIndex,
+                lineCellInfo,
+                new LispList<int>(Enumerable.Range(0, lineProgress.Length).Reverse()),
+                new LispList<GroupProgress>(lineProgress.GroupProgressList.AsEnumerable().Reverse()),
+                new GroupPositionController(false));
 
             foreach (var groupProgress in lineProgress.GroupProgressList)
             {

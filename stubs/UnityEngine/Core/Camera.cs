@@ -1,11 +1,9 @@
-// Stand-in for Unity's UnityEngine.Camera: real orthographic and perspective screen maths, nothing drawn.
+// Stand-in for Unity's UnityEngine.Camera: real orthographic screen maths, nothing drawn.
 namespace UnityEngine
 {
     public class Camera : Component
     {
-        public bool orthographic { get; } = true;
         public float orthographicSize { get; set; } = 5;
-        public float fieldOfView { get; } = 60;
         public float nearClipPlane { get; } = 0.3f;
         public RenderTexture targetTexture { get; set; }
 
@@ -55,11 +53,6 @@ namespace UnityEngine
         {
         }
 
-        float HalfHeightAt(float depth)
-        {
-            return orthographic ? orthographicSize : depth * Mathf.Tan(fieldOfView * Mathf.PI / 360f);
-        }
-
         public Ray ScreenPointToRay(Vector3 position)
         {
             var rot = transform.rotation;
@@ -68,9 +61,8 @@ namespace UnityEngine
             var forward = rot * new Vector3(0, 0, 1);
             var nx = position.x / pixelWidth * 2 - 1;
             var ny = position.y / pixelHeight * 2 - 1;
-            var half = HalfHeightAt(nearClipPlane);
-            var onNear = transform.position + forward * nearClipPlane + right * (nx * half * aspect) + up * (ny * half);
-            return new Ray(onNear, orthographic ? forward : onNear - transform.position);
+            var onNear = transform.position + forward * nearClipPlane + right * (nx * orthographicSize * aspect) + up * (ny * orthographicSize);
+            return new Ray(onNear, forward);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -81,8 +73,7 @@ namespace UnityEngine
             var x = Vector3.Dot(d, rot * new Vector3(1, 0, 0));
             var y = Vector3.Dot(d, rot * new Vector3(0, 1, 0));
             var z = Vector3.Dot(d, rot * new Vector3(0, 0, 1));
-            var half = HalfHeightAt(z);
-            return new Vector3((x / (half * aspect) + 1) / 2 * pixelWidth, (y / half + 1) / 2 * pixelHeight, z);
+            return new Vector3((x / (orthographicSize * aspect) + 1) / 2 * pixelWidth, (y / orthographicSize + 1) / 2 * pixelHeight, z);
         }
     }
 }

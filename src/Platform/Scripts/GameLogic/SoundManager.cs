@@ -218,10 +218,11 @@ namespace GameLogic
 
         private AudioSourceInfo Play(SoundType type, Transform transform)
         {
-            if (!SoundDictionary.TryGetValue(type, out SoundInfo soundInfo))
+            if (!SoundDictionary.ContainsKey(type))
             {
                 return null;
             }
+            SoundInfo soundInfo = SoundDictionary[type];
             AudioClip audioClip = soundInfo.AudioClipList.First();
             bool oneInstance = soundInfo.OneInstance;
             int priority = 1;

@@ -15,7 +15,7 @@ namespace GameLogic
 			else
 			{
 				RemoveLevelChangeset = LevelChangeset.RemoveColor(oldCellCoord);
-				SetLevelChangeset = LevelChangeset.SetColor(newCellCoord, selectedColorIndex);
+				SetLevelChangeset = LevelChangeset.SetColor(newCellCoord);
 			}
 		}
 	}

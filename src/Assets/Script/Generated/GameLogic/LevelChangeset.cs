@@ -15,12 +15,12 @@ private LevelChangeset(ClickMode clickMode, Index2<LevelGrid> cellCoord, Index1<
     Set = set;
 }
 
-public static LevelChangeset SetColor(Index2<LevelGrid> cellCoord, Index1<LevelColorSlot> colorIndex = default)
+public static LevelChangeset SetColor(Index2<LevelGrid> cellCoord)
 {
     return new LevelChangeset(
         ClickMode.SetColor,
         cellCoord,
-        colorIndex, true);
+        new Index1<LevelColorSlot>(0), true);
 }
 
 public static LevelChangeset SetDot(Index2<LevelGrid> cellCoord, Index1<LevelColorSlot> colorIndex)

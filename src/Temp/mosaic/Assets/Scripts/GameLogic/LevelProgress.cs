@@ -69,7 +69,10 @@ namespace GameLogic
             Random = new Random();
             LevelData = levelData;
             LevelNumber = levelNumber;
-            foreach (var type in SetInfoHelper.StoreBonusType) bonusLevelType.TryAdd(type, BonusLevelType.Level1);
+            foreach (var type in SetInfoHelper.StoreBonusType)
+            {
+                bonusLevelType.TryAdd(type, BonusLevelType.Level1);
+            }
             LifeBonusLevelType = bonusLevelType[BonusType.Life];
             int totalBonusFillTimeSecond = GameplayHelper.GetTotalBonusFillTimeSecond(gameplayMode);
             BonusState.Add(BonusType.Eye, new BonusState(BonusType.Eye, bonusLevelType[BonusType.Eye], 0, totalBonusFillTimeSecond));
@@ -417,7 +420,7 @@ namespace GameLogic
                 if (unknownColorCellCoordList.Any())
                 {
                     var cellCoord = unknownColorCellCoordList.GetRandom(Random);
-                    LevelChangeset levelChangeset = LevelChangeset.SetColor(cellCoord, LevelDataFilter.GetColorLogic(cellCoord));
+                    LevelChangeset levelChangeset = LevelChangeset.SetColor(cellCoord);
                     levelChangeset.Apply(this);
                     UseEyeBonusFxProcess useEyeBonusFxProcess = moveResult.Add(new UseEyeBonusFxProcess(cellCoord));
                     var refreshCellFxProcess = moveResult.Add(new RefreshCellFxProcess(cellCoord, true, true, FxProcess.GroupType.BonusCellOpen));
@@ -461,7 +464,7 @@ namespace GameLogic
                     Index1<LevelColorSlot> oldColorIndex = LevelDataFilter.GetColorLogic(cellCoord);
                     var levelChangeset = oldColorIndex.NotEqual(SelectedColorIndex)
                         ? LevelChangeset.SetDot(cellCoord, SelectedColorIndex)
-                        : LevelChangeset.SetColor(cellCoord, SelectedColorIndex);
+                        : LevelChangeset.SetColor(cellCoord);
                     levelChangeset.Apply(this);
                     var fillCellFxProcess = moveResult.Add(new RefreshCellFxProcess(cellCoord, true, true, FxProcess.GroupType.BonusCellOpen));
                     AddRefreshFxProcess(cellCoord, moveResult, timeoutFxProcess);
@@ -517,7 +520,7 @@ namespace GameLogic
                     bool same = LevelDataFilter.GetColorLogic(childLevel).IsEqual(SelectedColorIndex);
                     var levelChangeset = !same
                         ? LevelChangeset.SetDot(childLevel, SelectedColorIndex)
-                        : LevelChangeset.SetColor(childLevel, SelectedColorIndex);
+                        : LevelChangeset.SetColor(childLevel);
                     levelChangeset.Apply(this);
                     var fillCellFxProcess = moveResult.Add(new RefreshCellFxProcess(childLevel, true, true, FxProcess.GroupType.BonusCellOpen));
                     fillCellFxProcess.StartAfter(timeoutFxProcess);
@@ -880,7 +883,7 @@ namespace GameLogic
                 }
                 CellOpened.Set(cellCoord, true);
                 AddRefreshFxProcess(cellCoord, moveResult, timeoutFxProcess);
-                return new CellMoveInfo(LevelChangeset.SetColor(cellCoord, colorIndex), timeoutFxProcess, true);
+                return new CellMoveInfo(LevelChangeset.SetColor(cellCoord), timeoutFxProcess, true);
             }
             MakeMistake(cellCoord, moveResult, timeoutFxProcess);
             var colorProgressList2 = ColorProgressList;
@@ -914,7 +917,7 @@ namespace GameLogic
             MakeMistake(cellCoord, moveResult, timeoutFxProcess);
             CellOpened.Set(cellCoord, true);
             AddRefreshFxProcess(cellCoord, moveResult, timeoutFxProcess);
-            return new CellMoveInfo(LevelChangeset.SetColor(cellCoord, trueColorIndex), timeoutFxProcess, false);
+            return new CellMoveInfo(LevelChangeset.SetColor(cellCoord), timeoutFxProcess, false);
         }
 
         private void MakeMistake(Index2<LevelGrid> cellCoord, MoveResult result, FxProcess fxProcess)
@@ -987,7 +990,7 @@ namespace GameLogic
             foreach (var colorIndex in SetInfoHelper.LevelColorSlot)
             {
                 if (levelChangeset.ClickMode == ClickMode.SetDot ||
-                    colorIndex == levelChangeset.ColorIndex)
+                    colorIndex == LevelDataFilter.GetColorLogic(levelChangeset.CellCoord))
                 {
                     var colorProgress = ColorProgressList.Get(colorIndex);
                     CheckRowComplete(colorProgress, levelChangeset.CellCoord, moveResult, fxProcess, colorIndex.IsEqual(SelectedColorIndex), false);

@@ -8,9 +8,24 @@ namespace GameLogic
         {
         }
 
-        public bool IsInitialized() => Billing.Store.IsInitialized;
-        public string GetPurchasePrice(string productId) => Billing.Store.GetPrice(productId);
-        public void BuyProductId(string productId, System.Action<bool> onResult) => Billing.Store.Buy(productId, onResult);
-        public void RestorePurchases() => Billing.Store.Restore();
+        public bool IsInitialized()
+        {
+            return Billing.Store.IsInitialized;
+        }
+
+        public string GetPurchasePrice(string productId)
+        {
+            return Billing.Store.GetPrice(productId);
+        }
+
+        public void BuyProductId(string productId, System.Action<bool> onResult)
+        {
+            Billing.Store.Buy(productId, onResult);
+        }
+
+        public void RestorePurchases()
+        {
+            Billing.Store.Restore();
+        }
     }
 }
