@@ -71,9 +71,10 @@ namespace GameLogic
         public Vector3 GetMousePosition(Camera camera, float z)
         {
             var ray = camera.ScreenPointToRay(Input.mousePosition);
-            var position = new Vector3(ray.origin.x, ray.origin.y, 0);
+            var position = new Vector4(ray.origin.x, ray.origin.y, 0, 1);
             {
                 var localPosition = WorldToLocalMatrix * position;
+                localPosition.z = -z;
                 return localPosition;
             }
         }
