@@ -63,9 +63,11 @@ static class Program
                 break;
             case "trigger": Host.Trigger(word, Enum.Parse<UnityEngine.EventSystems.EventTriggerType>(tail, true)); Frames(1); break;
             case "key":
-                KeyCode key = Enum.Parse<KeyCode>(word, true);
-                Host.SetKey(key, true); Frames(1);
-                Host.SetKey(key, false); Frames(1);
+                KeyCode[] keys = Array.ConvertAll(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries), name => Enum.Parse<KeyCode>(name, true));
+                foreach (KeyCode key in keys) Host.SetKey(key, true);
+                Frames(1);
+                foreach (KeyCode key in keys) Host.SetKey(key, false);
+                Frames(1);
                 break;
             case "dump":
                 Console.Write(Host.Dump());

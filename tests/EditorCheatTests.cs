@@ -190,7 +190,16 @@ namespace Tests
             Assert.False(new CheatManager().GetCheatKey(KeyCode.B));
             Host.Reset(Path.Combine(Assets, "data"), Assets);
             Host.SetKey(KeyCode.B, true);
-            Assert.True(new CheatManager().GetCheatKey(KeyCode.B));
+            var cheats = new CheatManager();
+            Assert.True(cheats.GetCheatKey(KeyCode.B));
+            // the super cheats come with C, H, E, A and T held together
+            Assert.False(cheats.SuperCheatEnabled);
+            foreach (var key in new[] { KeyCode.C, KeyCode.H, KeyCode.E, KeyCode.A, KeyCode.T })
+            {
+                Host.SetKey(key, true);
+            }
+            cheats.OnUpdate(0);
+            Assert.True(cheats.SuperCheatEnabled);
         }
 
         [Fact]

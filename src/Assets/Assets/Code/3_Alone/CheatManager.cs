@@ -16,7 +16,7 @@ namespace GameLogic
 	    public CheatManager()
 	    {
             FpsEnabled = false;
-            SuperCheatEnabled = true;
+            SuperCheatEnabled = false;
 	        CheatEnabled = File.Exists(Application.streamingAssetsPath + "/developers.txt");
         }
 
