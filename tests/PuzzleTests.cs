@@ -59,6 +59,13 @@ namespace Tests
         {
             var progress = GameHarness.PuzzleProgress<Puzzle4Progress>();
             var board = Board(progress.Array, progress.Row, progress.Column);
+            // a drag let go off the board ends there: a press on the hole beside its tile then moves nothing
+            var (hole, tile) = progress.HoleArray
+                .SelectMany(h => new[] { (0, 1), (0, -1), (1, 0), (-1, 0) }.Select(d => (h, new Index2<RealCoord>(h.Row + d.Item1, h.Column + d.Item2))))
+                .First(pair => progress.SetInfoReal.InRange(pair.Item2) && !progress.HoleArray.Contains(pair.Item2));
+            Drag(game, tile.Row, tile.Column, -5, -5);
+            Tap(game, hole.Row, hole.Column);
+            Assert.Equal(board, Board(progress.Array, progress.Row, progress.Column));
             var holeTiles = progress.HoleArray.TraverseIndex().Select(h => board[progress.HoleArray[h].Row * progress.Column + progress.HoleArray[h].Column]).ToArray();
             foreach (var (from, to) in SlideSolution(board, progress.Column, holeTiles))
             {

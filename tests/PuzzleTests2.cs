@@ -100,6 +100,15 @@ namespace Tests
 
         private static Vector2 Step(Index2<RealCoord> from, Index2<RealCoord> to) => new Vector2(to.Column - from.Column, from.Row - to.Row);
 
+        // A drag let go off the board ends there: a press on a neighbour of its tile then moves nothing.
+        private static void ReleaseOffTheBoard(GameHarness game, Func<List<Index2<RealCoord>>> tiles, Index2<RealCoord> neighbour)
+        {
+            var before = tiles();
+            Drag(game, new Index2<RealCoord>(0, 0), new Vector2(-5, 5));
+            Drag(game, neighbour);
+            Assert.Equal(before, tiles());
+        }
+
         [Fact]
         public void SortingIsSolvedByDraggingTilesOntoNeighbours()
         {
@@ -127,6 +136,7 @@ namespace Tests
         {
             using var game = GameHarness.OpenPuzzle(9);
             var p = GameHarness.PuzzleProgress<Puzzle9Progress>();
+            ReleaseOffTheBoard(game, () => p.Array.ToList(), new Index2<RealCoord>(1, 1));
             Solve(() => PuzzleMoves2.Next9(p), move => Drag(game, move.Item1, Step(move.Item1, move.Item2)));
             Win(game, 9);
         }

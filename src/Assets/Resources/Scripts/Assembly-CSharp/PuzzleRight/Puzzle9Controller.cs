@@ -83,6 +83,11 @@ namespace GameLogic
 		                GridManager.HideSelection();
 		            }
 		    }
+		    else if (Drag && !Input.GetMouseButton(0))
+		    {
+		        Drag = false;
+		        GridManager.HideSelection();
+		    }
 		}
 	}
 }
