@@ -91,6 +91,7 @@ namespace Tests
                 game.Type("Canvas/PalettePanel/GreenInputField/InputField", "0");
                 game.Type("Canvas/PalettePanel/BlueInputField/InputField", "51");
                 game.Click("Canvas/PalettePanel/SetColorButton");
+                Assert.Equal(new Color(1, 0, 0.2f, 1), game.Find("Canvas/PalettePanel/ColorButton_5").GetComponent<UnityEngine.UI.Image>().color);
                 game.Click("Canvas/PalettePanel/SelectButton");
                 Press(game, "SAVE ALL");
                 Assert.Empty(Host.Errors);
