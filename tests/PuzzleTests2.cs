@@ -114,6 +114,7 @@ namespace Tests
         {
             using var game = GameHarness.OpenPuzzle(7);
             var p = GameHarness.PuzzleProgress<Puzzle7Progress>();
+            ReleaseOffTheBoard(game, () => p.Array.ToList(), new Index2<RealCoord>(0, 1));
             Solve(() => PuzzleMoves2.Next7(p), move => Drag(game, move.Item1, Step(move.Item1, move.Item2)));
             Win(game, 7);
         }

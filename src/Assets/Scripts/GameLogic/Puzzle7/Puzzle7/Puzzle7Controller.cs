@@ -94,6 +94,11 @@ namespace GameLogic
 					GridManager.HideSelection();
 				}
 			}
+			else if (Drag && !Input.GetMouseButton(0))
+			{
+				Drag = false;
+				GridManager.HideSelection();
+			}
 		}
 	}
 }
