@@ -79,7 +79,12 @@ namespace GameLogic
 		public void Destroy()
 		{
 			if (!Destroyed)
+			{
 				Destroyed = true;
+				if (GroupProgressRender != null)
+					foreach (var groupColorRender in GroupProgressRender)
+						groupColorRender.Destroy();
+			}
 		}
 	}
 }
