@@ -218,7 +218,7 @@ namespace Tests
             Data.SettingsManager.CurrentProfileIndex = new Index1<ProfileSet>(2);
             profiles.Remove(new Index1<ProfileSet>(0));
             Assert.Equal(new[] { "Cid", "Dan", "Eve", null, null }, profiles.ProfileRecord.Select(r => r.IsDef() ? r.Profile.PlayerName : null));
-            Assert.Equal(2, Data.SettingsManager.CurrentProfileIndex.Value);
+            Assert.Equal(1, Data.SettingsManager.CurrentProfileIndex.Value);
         }
     }
 }

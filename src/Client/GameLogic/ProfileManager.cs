@@ -209,6 +209,10 @@ namespace GameLogic
             {
                 SettingsManager.CurrentProfileIndex = SetInfoHelper.ProfileSet.MinIndex;
             }
+            else if (SettingsManager.CurrentProfileIndex > profileIndex)
+            {
+                SettingsManager.CurrentProfileIndex = SettingsManager.CurrentProfileIndex.Plus(-1);
+            }
         }
 
         public void Reset()
@@ -528,8 +532,7 @@ namespace GameLogic
             {
                 foreach (var levelIndex in SetInfoHelper.LevelSet)
                 {
-                    levelState = GetLevelState(levelIndex);
-                    levelState.ShowedQuestionList.Clear();
+                    GetLevelState(levelIndex).ShowedQuestionList.Clear();
                 }
             }
 
