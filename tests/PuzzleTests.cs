@@ -77,6 +77,11 @@ namespace Tests
         public void WireConnectionIsSolvedByShiftingRowsAndColumns() => Play(5, game =>
         {
             var progress = GameHarness.PuzzleProgress<Puzzle5Progress>();
+            // a drag past the left edge shifts the row only as far as the edge: one place for its second tile
+            var before = Board(progress.Array, progress.Row, progress.Column);
+            Drag(game, 0, 1, 0, -2);
+            game.Frames(45);
+            Assert.Equal(Enumerable.Range(1, progress.Column).Select(c => before[c % progress.Column]), Board(progress.Array, progress.Row, progress.Column).Take(progress.Column));
             foreach (var (horizontal, line, shift) in ShiftSolution(Board(progress.Array, progress.Row, progress.Column), progress.Row, progress.Column))
             {
                 if (horizontal)

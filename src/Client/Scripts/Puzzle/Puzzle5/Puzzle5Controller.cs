@@ -173,7 +173,7 @@ namespace GameLogic
             Index1<T1> source = projectorVar.GetProj(newPosition);
             Index1<T1> min = projectorVar.SetInfo.MinIndex;
             Index1<T1> max = projectorVar.SetInfo.MaxIndex;
-            if (source.Compare(min) == CompareResult.Equals)
+            if (min.Compare(source) == CompareResult.GreedThan)
             {
                 projectorVar.SetProj(ref newPosition, min);
             }
