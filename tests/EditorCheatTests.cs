@@ -1,6 +1,7 @@
 // The developer jobs from the start: the cheats (on with developers.txt), the level editor and the bot as a solver.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using DataBaseLib;
 using GameLogic;
@@ -22,8 +23,11 @@ namespace Tests
 
         public void Dispose()
         {
+            CultureInfo.CurrentCulture = Culture;
             Directory.Delete(Assets, true);
         }
+
+        private readonly CultureInfo Culture = CultureInfo.CurrentCulture;
 
         private string LevelFolder => Path.Combine(Assets, "StreamingAssets", "Bundles", "level_data_base") + "/";
 
@@ -72,6 +76,8 @@ namespace Tests
         [Fact]
         public void EditorSavesADeletedAndRecreatedLevel()
         {
+            // a device whose decimal separator is a comma reads and writes the palette's dots
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             using (var game = StartEditor())
             {
                 Press(game, "File");
@@ -110,6 +116,7 @@ namespace Tests
             Assert.Equal("-1 2 -1 2 2 2 -1 2 -1", string.Join(" ", painted));
             Assert.Equal(5, level.ColorCrystalArray.Get(new Index1<LevelColorSlot>(2)).Value);
             Assert.Equal("paletteSlot5 1 0 0.2", File.ReadAllLines(LevelFolder + "palette.txt")[4]);
+            Assert.Equal("paletteSlot1 0.85 0.16 0.16", File.ReadAllLines(LevelFolder + "palette.txt")[0]);
             // a level the editor did not touch is written back as it was shipped
             Assert.Equal(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets", "Bundles", "level_data_base", "level_1_2.txt")), File.ReadAllText(LevelFolder + "level_1_2.txt"));
         }

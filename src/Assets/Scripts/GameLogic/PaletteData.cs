@@ -52,7 +52,7 @@ namespace GameLogic
 
         public void Save()
         {
-            var writer = new StringWriter();
+            var writer = new StringWriter(System.Globalization.CultureInfo.InvariantCulture);
             foreach (var set in Color.TraverseWithIndex())
             {
                 writer.WriteLine("{0}{1} {2} {3} {4}", PaletteSlotToken, set.Index, set.Object.r, set.Object.g, set.Object.b);

@@ -31,7 +31,7 @@ namespace GameLogic
         public float ReadFloat()
         {
             string str = ReadString();
-            float i = float.Parse(str);
+            float i = float.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
             return i;
         }
 
