@@ -18,7 +18,7 @@ namespace GameLogic
 
         public bool Exists(string file)
         {
-            return Resources.Load(Path + file) != null;
+            return Resources.Load(FilePathHelper.RemoveExtension(Path + file)) != null;
         }
 
         public string ReadAllText(string file)
