@@ -169,6 +169,11 @@ namespace Tests
             Press(game, "D");
             game.Frames(1);
             Assert.True(GUI.Controls.IndexOf(("Label", "level_1_2")) < GUI.Controls.IndexOf(("Label", "level_1_1")));
+            // a rename to the name of another level changes nothing
+            Press(game, "R");
+            Press(game, "Ok", "level_1_1");
+            game.Frames(1);
+            Assert.True(Shows("Label", "level_1_2"));
             Press(game, "Select");
             Press(game, "level_1_2");
             Press(game, "PLAY");

@@ -252,6 +252,11 @@ namespace GameLogic
             var newLevelNumber = NameToLevelNumber(name);
             var levelPair = this.LevelDictionary[levelNumber];
 
+            if (levelNumber.NotEqual(newLevelNumber) && this.Exist(newLevelNumber))
+            {
+                return;
+            }
+
             if (levelNumber.NotEqual(newLevelNumber) && !this.LevelDictionary.ContainsKey(newLevelNumber))
             {
                 levelPair.LevelNumber = newLevelNumber;
