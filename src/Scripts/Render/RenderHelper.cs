@@ -268,7 +268,7 @@ namespace GameLogic {
 				yield return startSize;
 				startSize -= 5;
 				if (startSize < 10) {
-					throw new Exception("TraversePosibleFontSize()");
+					yield break;
 				}
 			}
 		}
