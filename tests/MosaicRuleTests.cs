@@ -68,6 +68,12 @@ namespace Tests
             Assert.True(progress.Completed);
             Assert.Equal(LevelProgress.StateType.Win, progress.State);
 
+            // a restart begins the level again: its next move is no win
+            progress.Restart();
+            Fill(progress, (0, 1));
+            Assert.False(progress.Completed);
+            Assert.Equal(LevelProgress.StateType.Gameplay, progress.State);
+
             // lives below zero lose
             var lost = Heart(GameplayMode.Normal);
             Fill(lost, (0, 0), (0, 2), (0, 4));

@@ -101,6 +101,7 @@ namespace GameLogic
         {
             RefreshLevelDataFilter();
             State = StateType.Start;
+            Completed = false;
             Life = GameplayHelper.GetLifeCount(LifeBonusLevelType);
             Mistake = 0;
             Money = 0;
