@@ -15,7 +15,7 @@ namespace GameLogic
 
         private readonly List<GameObject> TargetGameObjectList = new List<GameObject>();
 
-        Index2<LevelGrid> CenterCellCoord;
+        Maybe<Index2<LevelGrid>> CenterCellCoord;
 
         public TargetManager(LevelData levelData, GameObject gridGameObject, SettingsManager settingsManager)
         {
@@ -26,7 +26,7 @@ namespace GameLogic
 
         public void Show(Index2<LevelGrid> centerCellCoord, IEnumerable<IndexDelta2<LevelGrid>> deltaCellCoordList)
         {
-            if (!centerCellCoord.IsEqual(CenterCellCoord))
+            if (CenterCellCoord.IsNothing || !centerCellCoord.IsEqual(CenterCellCoord.Value))
             {
                 Hide();
                 foreach (var deltaCellCoord in deltaCellCoordList)
@@ -43,7 +43,7 @@ namespace GameLogic
                         TargetGameObjectList.Add(targetGameObject);
                     }
                 }
-                CenterCellCoord = centerCellCoord;
+                CenterCellCoord.Value = centerCellCoord;
             }
         }
 
@@ -57,6 +57,7 @@ namespace GameLogic
                 }
                 TargetGameObjectList.Clear();
             }
+            CenterCellCoord.SetToNull();
         }
     }
 }
