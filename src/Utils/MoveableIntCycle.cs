@@ -29,7 +29,9 @@ namespace Utils
             float start = Value.Current.Mod(Period);
             CurrentInt = (CurrentInt + delta).Mod(Count);
             Value.Set(start);
-            Value.MoveToWithConstTime(start + delta * Period / Count, speed, f);
+            float end = CurrentInt * Period / Count;
+            end += (float)Math.Round((start + delta * Period / Count - end) / Period) * Period;
+            Value.MoveToWithConstTime(end, speed, f);
         }
 
         public void OnUpdate(float elapse)
