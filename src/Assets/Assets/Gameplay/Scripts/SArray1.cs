@@ -1,12 +1,12 @@
 namespace GameLogic
 {
-    public struct CArray1<TCategoryObject1, TCategoryObject2, TSubobject2> : ICategoryMorph<TCategoryObject1, TCategoryObject2, CIndex<TCategoryObject1>, TSubobject2>,
-    IArrayMorphism<TCategoryObject1, TSubobject2> where TSubobject2 : ICategorySubobject<TCategoryObject2>
+    public struct SArray1<TCategoryObject1, TValue2> : ICategoryMorph<TCategoryObject1, Set<TValue2>, CIndex<TCategoryObject1>, Element<TValue2>>,
+    IArrayMorphism<TCategoryObject1, Element<TValue2>>
     {
-        public CArray1(IndexCategoryObject<TCategoryObject1> indexCategoryObject)
+        public SArray1(IndexCategoryObject<TCategoryObject1> indexCategoryObject)
         {
             IndexCategoryObjectProp = indexCategoryObject;
-            Array = new TSubobject2[IndexCategoryObjectProp.Count];
+            Array = new Element<TValue2>[IndexCategoryObjectProp.Count];
         }
 
         private readonly IndexCategoryObject<TCategoryObject1> IndexCategoryObjectProp;
@@ -15,19 +15,19 @@ namespace GameLogic
             get { return IndexCategoryObjectProp; }
         }
 
-        public TSubobject2 MapFront(CIndex<TCategoryObject1> obj)
+        public Element<TValue2> MapFront(CIndex<TCategoryObject1> obj)
         {
             return Array[CategoryTheoryHelper.GetInternalIndex(this, obj)];
         }
 
-        public TSubobject2[] Array;
+        public Element<TValue2>[] Array;
 
-        public TSubobject2 GetSubobject(CIndex<TCategoryObject1> obj)
+        public Element<TValue2> GetSubobject(CIndex<TCategoryObject1> obj)
         {
             return MapFront(obj);
         }
 
-        public void SetSubobject(CIndex<TCategoryObject1> obj, TSubobject2 value)
+        public void SetSubobject(CIndex<TCategoryObject1> obj, Element<TValue2> value)
         {
             Array[CategoryTheoryHelper.GetInternalIndex(this, obj)] = value;
         }
