@@ -19,9 +19,6 @@ namespace GameLogic
         public static LevelCheck CheckLevel(LevelData levelData, LevelNumber levelNumber, GameplayMode gameplayMode,
             out LevelProgress levelProgress, DataBase dataBase)
         {
-            var levelStats = levelData;
-            var levelNumber2 = levelNumber;
-
             var bonusLevels = new Dictionary<BonusType, BonusLevelType>();
             bonusLevels.Add(BonusType.Hint1, BonusLevelType.Level1);
             bonusLevels.Add(BonusType.LifeSaver1, BonusLevelType.Level1);
@@ -29,7 +26,7 @@ namespace GameLogic
             bonusLevels.Add(BonusType.DotVisibility1, BonusLevelType.Level1);
             bonusLevels.Add(BonusType.Soloution1, BonusLevelType.Level1);
 
-            levelProgress = new LevelProgress(levelStats, levelNumber2, bonusLevels, true, gameplayMode,
+            levelProgress = new LevelProgress(levelData, levelNumber, bonusLevels, true, gameplayMode,
                 new FakeMosaicProfileManager(), dataBase);
             var botController = new BotController(levelProgress);
             var levelCheck = botController.AutoComplete();

@@ -864,8 +864,7 @@ namespace GameLogic
             {
                 return null;
             }
-            var colorProgressList = ColorProgressList;
-            Array2<LevelGrid, bool> cellDot = colorProgressList.Get(colorIndex).CellDot;
+            Array2<LevelGrid, bool> cellDot = ColorProgressList.Get(colorIndex).CellDot;
             if (cellDot.Get(cellCoord))
             {
                 return null;
@@ -878,8 +877,7 @@ namespace GameLogic
                 {
                     if (colorIndex.NotEqual(colorIndex1))
                     {
-                        var colorProgressList1 = ColorProgressList;
-                        colorProgressList1[colorIndex1].CellDot.Set(cellCoord, true);
+                        ColorProgressList[colorIndex1].CellDot.Set(cellCoord, true);
                     }
                 }
                 CellOpened.Set(cellCoord, true);
@@ -887,8 +885,7 @@ namespace GameLogic
                 return new CellMoveInfo(LevelChangeset.SetColor(cellCoord), timeoutFxProcess, true);
             }
             MakeMistake(cellCoord, moveResult, timeoutFxProcess);
-            var colorProgressList2 = ColorProgressList;
-            colorProgressList2[colorIndex].CellMistake.Set(cellCoord, true);
+            ColorProgressList[colorIndex].CellMistake.Set(cellCoord, true);
             ColorProgressList[colorIndex].CellDot.Set(cellCoord, true);
             AddRefreshFxProcess(cellCoord, moveResult, timeoutFxProcess);
             return new CellMoveInfo(LevelChangeset.SetDot(cellCoord, colorIndex), timeoutFxProcess, false);
@@ -900,8 +897,7 @@ namespace GameLogic
             {
                 return null;
             }
-            var colorProgressList = ColorProgressList;
-            Array2<LevelGrid, bool> cellDot = colorProgressList.Get(colorIndex).CellDot;
+            Array2<LevelGrid, bool> cellDot = ColorProgressList.Get(colorIndex).CellDot;
             if (cellDot.Get(cellCoord))
             {
                 return null;
@@ -910,8 +906,7 @@ namespace GameLogic
             var trueColorIndex = LevelDataFilter.GetColorLogic(cellCoord);
             if (trueColorIndex.NotEqual(colorIndex))
             {
-                var colorProgressList1 = ColorProgressList;
-                colorProgressList1[colorIndex].CellDot.Set(cellCoord, true);
+                ColorProgressList[colorIndex].CellDot.Set(cellCoord, true);
                 AddRefreshFxProcess(cellCoord, moveResult, timeoutFxProcess);
                 return new CellMoveInfo(LevelChangeset.SetDot(cellCoord, colorIndex), timeoutFxProcess, false);
             }
@@ -1312,8 +1307,7 @@ namespace GameLogic
 
         private void RefreshCompletionAll(MoveResult moveResult, FxProcess fxProcess)
         {
-            var colorProgressList = ColorProgressList;
-            foreach (var colorIndex in colorProgressList.TraverseIndex())
+            foreach (var colorIndex in ColorProgressList.TraverseIndex())
             {
                 var colorProgress = ColorProgressList.Get(colorIndex);
                 foreach (var rowIndex in LevelData.LevelGrid.LevelRow)

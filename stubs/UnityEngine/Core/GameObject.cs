@@ -182,8 +182,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                var cc = c.CloneFor(copy);
-                copy.components.Add(cc);
+                copy.components.Add(c.CloneFor(copy));
             }
             foreach (var child in t.children)
             {

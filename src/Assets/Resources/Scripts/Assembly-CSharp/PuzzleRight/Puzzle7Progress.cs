@@ -64,7 +64,7 @@ namespace GameLogic
 
         public override bool IsComplete()
         {
-            return Array.TraverseWithIndex().All(pair => ((Index2<RealCoord>) pair.Object).ToOtherIndex<RightCoord>() == pair.Index);
+            return Array.TraverseWithIndex().All(pair => pair.Object.ToOtherIndex<RightCoord>() == pair.Index);
         }
     }
 }
