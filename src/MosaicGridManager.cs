@@ -291,9 +291,9 @@ namespace GameLogic
 				key.OnUpdate(elapse);
 			}
 
-			foreach (var colorProgressKey in ColorProgressRender)
+			foreach (var colorProgressRender in ColorProgressRender)
 			{
-				colorProgressKey.OnUpdate(elapse);
+				colorProgressRender.OnUpdate(elapse);
 			}
 
 			foreach (var modificator in PositionModificatorList)
@@ -438,8 +438,8 @@ namespace GameLogic
 				return cellRender.BlastMoveDot(oldCellCoord, blastVector);
 			}
 			var cellIndexColor = LevelData.CellColor.Get(newCellCoord);
-			var colorParam = LevelData.ColorCrystalArray.Get(cellIndexColor);
-			return cellRender.BlastMoveColor(oldCellCoord, colorParam, PaletteData.GetColor(colorParam), blastVector);
+			var paletteSlot = LevelData.ColorCrystalArray.Get(cellIndexColor);
+			return cellRender.BlastMoveColor(oldCellCoord, paletteSlot, PaletteData.GetColor(paletteSlot), blastVector);
 		}
 
 		void RefreshCellsClear()

@@ -279,25 +279,25 @@ namespace GameLogic
 
             foreach (var positionSublist in positionList.TraverseSublist())
             {
-                var checkUR = Helper.Traverse(length)
+                var groupFits = Helper.Traverse(length)
                     .All(i => lineCellInfo.CellUnknown(positionSublist.GetHead(i)) ||
                               lineCellInfo.CellColor(positionSublist.GetHead(i)).IsEqual(colorIndex));
-                var checkUREnd = positionSublist.GetLength() <=
+                var groupEndFree = positionSublist.GetLength() <=
                                  length ||
                                  lineCellInfo.CellUnknown(positionSublist.GetHead(length)) ||
                                  lineCellInfo.CellColor(positionSublist.GetHead(length)).NotEqual(colorIndex);
-                if (checkUR && checkUREnd)
+                if (groupFits && groupEndFree)
                 {
                     groupPositionController.SetPosition(groupProgress, positionSublist.GetHead());
-                    var flag = CalcMinPosition(colorIndex, lineCellInfo, positionSublist.GetSublist(length + 1),
+                    var restPlaced = CalcMinPosition(colorIndex, lineCellInfo, positionSublist.GetSublist(length + 1),
                         groupProgressList.GetTail(), groupPositionController);
-                    if (flag)
+                    if (restPlaced)
                         return true;
                 }
 
-                var detailC = positionSublist.GetHead();
-                if (!lineCellInfo.CellUnknown(detailC) &&
-                    lineCellInfo.CellColor(detailC).IsEqual(colorIndex))
+                var firstCell = positionSublist.GetHead();
+                if (!lineCellInfo.CellUnknown(firstCell) &&
+                    lineCellInfo.CellColor(firstCell).IsEqual(colorIndex))
                     return false;
             }
 

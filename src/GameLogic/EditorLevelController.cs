@@ -119,7 +119,7 @@ namespace GameLogic
 			}
 			else
 			{
-				var levelMovingInfo = new Dictionary<BonusType, BonusLevelType>(
+				var bonusLevels = new Dictionary<BonusType, BonusLevelType>(
 					)
 					{
 						{BonusType.Line, BonusLevelType.Level1},
@@ -130,7 +130,7 @@ namespace GameLogic
 					};
 
 				var levelProgress
-					= new LevelProgress(LevelPair.LevelData, LevelPair.LevelNumber, levelMovingInfo
+					= new LevelProgress(LevelPair.LevelData, LevelPair.LevelNumber, bonusLevels
 						, true, GameplayMode.Normal
 						, new FakeMosaicProfileManager(), StateMachineData.DataBase);
 
@@ -660,12 +660,12 @@ namespace GameLogic
 
 		void MoveColor(int indexDeta)
 		{
-			Index1<LevelColorSlot> level = EditorPanelGui.SelectedColorButtonIndex;
+			Index1<LevelColorSlot> colorSlot = EditorPanelGui.SelectedColorButtonIndex;
 
-		    Index1<LevelColorSlot> level1 = level.Plus(indexDeta);
+		    Index1<LevelColorSlot> otherColorSlot = colorSlot.Plus(indexDeta);
 		    EditorPanelGui.OnColorButtonClick(EditorPanelGui.SelectedColorButtonIndex.Plus(indexDeta));
 
-			LevelPair.LevelData.SwapColor(level, level1);
+			LevelPair.LevelData.SwapColor(colorSlot, otherColorSlot);
 
 			EditorGridManager.RefreshCells();
 			RefreshButtonColor();

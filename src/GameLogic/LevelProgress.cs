@@ -509,14 +509,14 @@ namespace GameLogic
                 return moveResult;
             }
             int fillIterationCount = GameplayHelper.GetFillIterationCount(bonusState.BonusLevelType);
-            ColorProgress outside = ColorProgressList.Get(SelectedColorIndex);
+            ColorProgress selectedColorProgress = ColorProgressList.Get(SelectedColorIndex);
             foreach (var cortege3 in GetFillCellCoordList(centerCellCoord, fillIterationCount, SelectedColorIndex))
             {
                 var childLevel = cortege3.First;
                 var parentlevel = cortege3.Second;
                 var affectIndex = cortege3.Third;
                 var timeoutFxProcess = moveResult.Add(new TimeoutFxProcess(FillMoveTimeout * affectIndex, FxProcess.GroupType.CellOpenTimeout));
-                if (!CellOpened.Get(childLevel) && !outside.CellDot.Get(childLevel))
+                if (!CellOpened.Get(childLevel) && !selectedColorProgress.CellDot.Get(childLevel))
                 {
                     bool same = LevelDataFilter.GetColorLogic(childLevel).IsEqual(SelectedColorIndex);
                     var levelChangeset = !same
@@ -941,30 +941,30 @@ namespace GameLogic
 
         private void CheckPickBonus(Index2<LevelGrid> cellCoord, MoveResult moveResult, FxProcess fxProcess)
         {
-            var repeatBonusType = CellBonusType.Get(cellCoord);
-            if (repeatBonusType != BonusType.None)
+            var cellBonusType = CellBonusType.Get(cellCoord);
+            if (cellBonusType != BonusType.None)
             {
                 FxProcess pickBonusFxProcess = null;
                 FxProcess refreshBonusPanelFxProcess = null;
 
-                if (repeatBonusType == BonusType.Life)
+                if (cellBonusType == BonusType.Life)
                 {
                     ++Life;
-                    pickBonusFxProcess = new PickBonusFxProcess(cellCoord, repeatBonusType, 0);
-                    refreshBonusPanelFxProcess = new RefreshPanelFxProcess(repeatBonusType, Life, true, FxProcess.GroupType.AfterBonusFly);
+                    pickBonusFxProcess = new PickBonusFxProcess(cellCoord, cellBonusType, 0);
+                    refreshBonusPanelFxProcess = new RefreshPanelFxProcess(cellBonusType, Life, true, FxProcess.GroupType.AfterBonusFly);
                 }
-                else if (repeatBonusType == BonusType.Money)
+                else if (cellBonusType == BonusType.Money)
                 {
                     Money += CoinMoney;
-                    pickBonusFxProcess = new PickBonusFxProcess(cellCoord, repeatBonusType, CoinMoney);
-                    refreshBonusPanelFxProcess = new RefreshPanelFxProcess(repeatBonusType, Money, true, FxProcess.GroupType.AfterBonusFly);
+                    pickBonusFxProcess = new PickBonusFxProcess(cellCoord, cellBonusType, CoinMoney);
+                    refreshBonusPanelFxProcess = new RefreshPanelFxProcess(cellBonusType, Money, true, FxProcess.GroupType.AfterBonusFly);
                 }
                 else
                 {
-                    var bonusStateClone = BonusState[repeatBonusType].CloneAdd(0.34f);
-                    BonusState[repeatBonusType] = bonusStateClone;
-                    pickBonusFxProcess = new PickBonusFxProcess(cellCoord, repeatBonusType, 0);
-                    refreshBonusPanelFxProcess = new RefreshBonusFxProcess(repeatBonusType, bonusStateClone, true, FxProcess.GroupType.AfterBonusFly);
+                    var bonusStateClone = BonusState[cellBonusType].CloneAdd(0.34f);
+                    BonusState[cellBonusType] = bonusStateClone;
+                    pickBonusFxProcess = new PickBonusFxProcess(cellCoord, cellBonusType, 0);
+                    refreshBonusPanelFxProcess = new RefreshBonusFxProcess(cellBonusType, bonusStateClone, true, FxProcess.GroupType.AfterBonusFly);
                 }
 
                 pickBonusFxProcess.StartAfter(fxProcess);

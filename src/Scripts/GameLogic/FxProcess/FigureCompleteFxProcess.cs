@@ -7,10 +7,10 @@ namespace GameLogic
         public readonly FigureProgress FigureProgress;
         public readonly bool Completion;
 
-        public FigureCompleteFxProcess(FigureProgress аigureProgress, bool completion)
+        public FigureCompleteFxProcess(FigureProgress figureProgress, bool completion)
             : base(GroupType.CompleteGroup)
         {
-            FigureProgress = аigureProgress;
+            FigureProgress = figureProgress;
             Completion = completion;
         }
     }

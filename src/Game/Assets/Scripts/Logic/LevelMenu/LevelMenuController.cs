@@ -87,18 +87,18 @@ namespace GameLogic
 
         private void Sync()
         {
-            var mr = new MoveResult();
+            var moveResult = new MoveResult();
             FxProcess lastFxProcess = null;
 
-            var subevelMoveableColorSet = SetInfoHelper.SublevelSet;
-            foreach (var sublevelIndex in subevelMoveableColorSet)
+            var sublevelSet = SetInfoHelper.SublevelSet;
+            foreach (var sublevelIndex in sublevelSet)
             {
                 var levelNumber = new LevelNumber(LevelIndex, sublevelIndex);
                 var logicState = StateMachineData.ProfileManager.GetSublevelStateTypeLogic(levelNumber);
                 var visualState = StateMachineData.ProfileManager.GetSublevelStateTypeVisual(levelNumber);
                 if (visualState != logicState)
                 {
-                    var temp = mr.Add(new SetSublevelStateFxProcess(levelNumber, logicState));
+                    var temp = moveResult.Add(new SetSublevelStateFxProcess(levelNumber, logicState));
                     if (lastFxProcess != null)
                         temp.StartAfter(lastFxProcess);
                     lastFxProcess = temp;
@@ -108,7 +108,7 @@ namespace GameLogic
                 var visualScore = StateMachineData.ProfileManager.GetSublevelStarVisual(levelNumber);
                 if (sublevelIndex != GameplayHelper.PuzzleSubevelIndex && visualScore < logicScore)
                 {
-                    var temp = mr.Add(
+                    var temp = moveResult.Add(
                         new ShowLentaFxProcess
                         (
                             levelNumber,
@@ -130,7 +130,7 @@ namespace GameLogic
             {
                 if (lockStatusLogic == LockStatus.None && lockStatusVisual != LockStatus.None)
                 {
-                    var temp = mr.Add(new UnlockRightArrowFxProcess());
+                    var temp = moveResult.Add(new UnlockRightArrowFxProcess());
                     if (lastFxProcess != null)
                         temp.StartAfter(lastFxProcess);
                 }
@@ -146,7 +146,7 @@ namespace GameLogic
             {
                 if (!StateMachineData.ProfileManager.CurrentProfile.AchievementListVisual.Contains(achievementIndex))
                 {
-                    var temp = mr.Add(new ShowAchievementFxProcess(achievementIndex));
+                    var temp = moveResult.Add(new ShowAchievementFxProcess(achievementIndex));
                     if (lastFxProcess != null)
                         temp.StartAfter(lastFxProcess);
                     lastFxProcess = temp;
@@ -157,7 +157,7 @@ namespace GameLogic
 
             if (StateMachineData.ProfileManager.NeedShowMainLevelsComplete())
             {
-                var temp = mr.Add(new ShowMainLevelsCompleteFxProcess());
+                var temp = moveResult.Add(new ShowMainLevelsCompleteFxProcess());
                 if (lastFxProcess != null)
                     temp.StartAfter(lastFxProcess);
                 lastFxProcess = temp;
@@ -167,7 +167,7 @@ namespace GameLogic
 
             StateMachineData.SyncAchievement();
 
-            FxController.Execute(mr);
+            FxController.Execute(moveResult);
         }
 
         public void OnCloseButtonClick()

@@ -40,9 +40,9 @@ namespace GameLogic
         public static LevelPanelGui Create(IStateMachineShowTooltipPanel stateMachine, GameObject canvas)
         {
             var gameObject = RenderHelper.CreateGameObject("Gui/LevelPanelGui");
-            var dialogContainer = new LevelPanelGui(stateMachine, gameObject);
-            dialogContainer.SetParent(canvas);
-            return dialogContainer;
+            var levelPanelGui = new LevelPanelGui(stateMachine, gameObject);
+            levelPanelGui.SetParent(canvas);
+            return levelPanelGui;
         }
 
         public void OnUpdate(float elapse)
