@@ -159,23 +159,23 @@ namespace GameLogic
 			int columnCrossCount = LevelData.LevelGrid.ColumnCount / CrossStep;
 			Traverse(Helper.Traverse(rowCrossCount - 1), row =>
 			{
-				CreateCross("Gameplay/CrossHorisontalPref", GridHelper.ToVector3Local((row + 1) * CrossStep - 1, -0.5f, 0.1f), new Vector3(4.5f, 1, 1f));
+				CreateCross("Gameplay/CrossHorisontalPref", GridHelper.ToVector3Local((row + 1) * CrossStep - 1, -0.5f, GridHelper.LayerCross), new Vector3(4.5f, 1, 1f));
 			});
 			Traverse(Helper.Traverse(columnCrossCount - 1), column =>
 			{
-				CreateCross("Gameplay/CrossVerticalPref", GridHelper.ToVector3Local(-0.5f, (column + 1) * CrossStep - 1, 0.1f), new Vector3(1, 4.5f, 1f));
+				CreateCross("Gameplay/CrossVerticalPref", GridHelper.ToVector3Local(-0.5f, (column + 1) * CrossStep - 1, GridHelper.LayerCross), new Vector3(1, 4.5f, 1f));
 			});
 			Traverse(Helper.Traverse(rowCrossCount - 1), row =>
 			{
 				Traverse(Helper.Traverse(columnCrossCount - 1), column =>
 				{
-					CreateCross("Gameplay/CrossCenterPref", GridHelper.ToVector3Local((row + 1) * CrossStep - 1, (column + 1) * CrossStep - 1, 0.1f), RenderHelper.FloatToScale(1f));
+					CreateCross("Gameplay/CrossCenterPref", GridHelper.ToVector3Local((row + 1) * CrossStep - 1, (column + 1) * CrossStep - 1, GridHelper.LayerCross), RenderHelper.FloatToScale(1f));
 
 					Vector3 horisontalScale = column == columnCrossCount - 2 ? new Vector3(4.5f, 1, 1f) : new Vector3(4f, 1, 1f);
-					CreateCross("Gameplay/CrossHorisontalPref", GridHelper.ToVector3Local((row + 1) * CrossStep - 1, (column + 1) * CrossStep - 0.5f + 0.5f, 0.1f), horisontalScale);
+					CreateCross("Gameplay/CrossHorisontalPref", GridHelper.ToVector3Local((row + 1) * CrossStep - 1, (column + 1) * CrossStep - 0.5f + 0.5f, GridHelper.LayerCross), horisontalScale);
 
 					Vector3 verticalScale = row == rowCrossCount - 2 ? new Vector3(1, 4.5f, 1f) : new Vector3(1, 4f, 1f);
-					CreateCross("Gameplay/CrossVerticalPref", GridHelper.ToVector3Local((row + 1) * CrossStep - 0.5f + 0.5f, (column + 1) * CrossStep - 1, 0.1f), verticalScale);
+					CreateCross("Gameplay/CrossVerticalPref", GridHelper.ToVector3Local((row + 1) * CrossStep - 0.5f + 0.5f, (column + 1) * CrossStep - 1, GridHelper.LayerCross), verticalScale);
 				});
 			});
 

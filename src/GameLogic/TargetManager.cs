@@ -36,7 +36,7 @@ namespace GameLogic
                     {
                         var targetGameObject = RenderHelper.CreateGameObject(PathHelper.GameplayPrefab + "CellTargetPref");
                         targetGameObject.transform.SetParent(GridGameObject.transform);
-                        targetGameObject.transform.localPosition = GridHelper.ToVector3Local(newCellCoord, 1.2f);
+                        targetGameObject.transform.localPosition = GridHelper.ToVector3Local(newCellCoord, GridHelper.LayerCellTarget);
                         targetGameObject.transform.localScale = RenderHelper.FloatToScale(1f);
                         RenderHelper.GetChild(targetGameObject, "Bright").SetActive(!SettingsManager.DarkTheme.Value);
                         RenderHelper.GetChild(targetGameObject, "Dark").SetActive(SettingsManager.DarkTheme.Value);

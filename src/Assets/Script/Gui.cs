@@ -621,7 +621,7 @@ namespace GameLogic
             }
             else
             {
-                CellCounterGameObject.transform.localPosition = GridHelper.ToVector3Local(cellCoord, 2);
+                CellCounterGameObject.transform.localPosition = GridHelper.ToVector3Local(cellCoord, GridHelper.LayerCellCounter);
             }
         }
 
@@ -680,10 +680,10 @@ namespace GameLogic
 
             public void OnUpdate(float progress)
             {
-                UnityEngine.Vector3 currentPosition = (GridHelper.ToVector3Local(FigureEdge.EmptyCellCoord, 4.4f) + GridHelper.ToVector3Local(FigureEdge.ColorCellCoord, 4.4f)) / 2;
+                UnityEngine.Vector3 currentPosition = (GridHelper.ToVector3Local(FigureEdge.EmptyCellCoord, GridHelper.LayerFigureFx) + GridHelper.ToVector3Local(FigureEdge.ColorCellCoord, GridHelper.LayerFigureFx)) / 2;
                 UnityEngine.Vector3 currentSize = GridHelper.ToVector3Local(FigureEdge.Direction.Plus(1).ToDelta<LevelGrid>()) / 2;
 
-                UnityEngine.Vector3 nextPosition = (GridHelper.ToVector3Local(FigureEdge.Next.EmptyCellCoord, 4.4f) + GridHelper.ToVector3Local(FigureEdge.Next.ColorCellCoord, 4.4f)) / 2;
+                UnityEngine.Vector3 nextPosition = (GridHelper.ToVector3Local(FigureEdge.Next.EmptyCellCoord, GridHelper.LayerFigureFx) + GridHelper.ToVector3Local(FigureEdge.Next.ColorCellCoord, GridHelper.LayerFigureFx)) / 2;
                 UnityEngine.Vector3 nextSize = GridHelper.ToVector3Local(FigureEdge.Next.Direction.Plus(1).ToDelta<LevelGrid>()) / 2;
 
                 UnityEngine.Vector3 departPosition = currentPosition + currentSize * progress;
@@ -716,7 +716,7 @@ namespace GameLogic
                 {
                     UnityEngine.GameObject gameObject = RenderHelper.CreateGameObject("Gameplay/FigureParticlePref");
                     gameObject.transform.SetParent(gridGameObject.transform);                   
-                    gameObject.transform.localPosition = (GridHelper.ToVector3Local(figureEdge.EmptyCellCoord, 4.4f) + GridHelper.ToVector3Local(figureEdge.ColorCellCoord, 4.4f)) / 2;
+                    gameObject.transform.localPosition = (GridHelper.ToVector3Local(figureEdge.EmptyCellCoord, GridHelper.LayerFigureFx) + GridHelper.ToVector3Local(figureEdge.ColorCellCoord, GridHelper.LayerFigureFx)) / 2;
                     gameObject.transform.localScale = RenderHelper.FloatToScale(0.2f);
                     ObjList.Add(new Obj(gameObject, figureEdge));
                 }

@@ -14,7 +14,7 @@ namespace GameLogic
             GameObject = RenderHelper.CreateGameObject("Gameplay/MosaicFonPref");
             GameObject.transform.SetParent(gridGameObject.transform);
             GameObject.transform.localPosition =
-                GridHelper.ToVector3Local((levelData.LevelGrid.RowCount - 1) / 2.0f, (levelData.LevelGrid.ColumnCount - 1) / 2.0f, 0.8f);
+                GridHelper.ToVector3Local((levelData.LevelGrid.RowCount - 1) / 2.0f, (levelData.LevelGrid.ColumnCount - 1) / 2.0f, GridHelper.LayerFon);
 
             GameObject.transform.localScale = new Vector3(levelData.LevelGrid.ColumnCount * 76 / 256f,
                                                           levelData.LevelGrid.RowCount * 76 / 256f, 1);

@@ -114,7 +114,7 @@ namespace GameLogic
 
             CellCoord = cellCoord;
 
-            CurrentPositionEmpty = GridHelper.ToVector3Local(CellCoord, 0f);
+            CurrentPositionEmpty = GridHelper.ToVector3Local(CellCoord, GridHelper.LayerCellEmpty);
             CellEmptyGameObject = RenderHelper.CreateGameObject("Gameplay/CellEmptyPref");
             CellEmptyGameObject.transform.SetParent(gridGameObject.transform);
             CellEmptyGameObject.transform.localPosition = CurrentPositionEmpty;
@@ -122,9 +122,9 @@ namespace GameLogic
             CellEmptyBright = RenderHelper.GetChild(CellEmptyGameObject, "Bright");
             CellEmptyDark = RenderHelper.GetChild(CellEmptyGameObject, "Dark");
 
-            CurrentPositionDot = GridHelper.ToVector3Local(CellCoord, 0.5f);
-            CurrentPositionColor = GridHelper.ToVector3Local(CellCoord, 1f);
-            CurrentPositionMistake = GridHelper.ToVector3Local(CellCoord, 0.6f);
+            CurrentPositionDot = GridHelper.ToVector3Local(CellCoord, GridHelper.LayerCellDot);
+            CurrentPositionColor = GridHelper.ToVector3Local(CellCoord, GridHelper.LayerCellColor);
+            CurrentPositionMistake = GridHelper.ToVector3Local(CellCoord, GridHelper.LayerCellMistake);
             CellColorGameObject = RenderHelper.CreateGameObject("Gameplay/CellColorPref");
             CellColorGameObject.transform.SetParent(gridGameObject.transform);
             CellColorGameObject.transform.localPosition = CurrentPositionColor;
@@ -462,7 +462,7 @@ namespace GameLogic
             Color = color;
 
             State = StateType.Color;
-            BlastMoveStartPosition = GridHelper.ToVector3Local(fromCellCoord, 1f);
+            BlastMoveStartPosition = GridHelper.ToVector3Local(fromCellCoord, GridHelper.LayerCellColor);
             BlastVector = blastVector;
             CellColorGameObject.GetComponent<SpriteRenderer>()
                                .sprite = ResourceReferenceManager.GetCrystalSpriteName(
@@ -489,7 +489,7 @@ namespace GameLogic
             CellDotDark.GetComponent<SpriteRenderer>().sprite = ResourceReferenceManager.GetDotSpriteName(MosaicEyeController.DotIndex, true);
             CellDotBright.GetComponent<SpriteRenderer>().sprite = ResourceReferenceManager.GetDotSpriteName(MosaicEyeController.DotIndex, false);
 
-            BlastMoveStartPosition = GridHelper.ToVector3Local(fromCellCoord, 1f);
+            BlastMoveStartPosition = GridHelper.ToVector3Local(fromCellCoord, GridHelper.LayerCellColor);
             BlastMoveAnimator.Start();
             BlastVector = blastVector;
             CellColorGameObject.SetActive(false);

@@ -211,7 +211,7 @@ namespace GameLogic
             {
                 var state = fxProcess as PickBonusFxProcess;
 
-                var dstPos = GridHelper.ToVector3Local(state.CellCoord, 4.3f);
+                var dstPos = GridHelper.ToVector3Local(state.CellCoord, GridHelper.LayerBonus);
                 Vector3 position;
                 if (state.BonusType == DataBaseLib.BonusType.Chest)
                 {
@@ -234,7 +234,7 @@ namespace GameLogic
                 var state = fxProcess as UseEyeBonusFxProcess;
 
                 var srcPos = this.MosaicSceneHierarchy.WorldPositionToLocalPosition(this.MosaicRightPanelGui.GetBonusGuiWorldPosition(DataBaseLib.BonusType.Eye));
-                var dstPos = GridHelper.ToVector3Local(state.CellCoord, 4.3f);
+                var dstPos = GridHelper.ToVector3Local(state.CellCoord, GridHelper.LayerBonus);
 
                 return new UseEyeBonusFxProcessRender(this.MosaicSceneHierarchy.GridGameObject, srcPos, dstPos, state);
             }
@@ -462,7 +462,7 @@ namespace GameLogic
 
 		public IFxObject AddExplosion(Index2<LevelGrid> cellCoord, ExplosionType explosionType)
 		{
-            var position = GridHelper.ToVector3Local(cellCoord, 4.2f);
+            var position = GridHelper.ToVector3Local(cellCoord, GridHelper.LayerExplosion);
             return F3DHelper.CreateExplosion(explosionType, position, this.MosaicSceneHierarchy.GridGameObject);
         }
 

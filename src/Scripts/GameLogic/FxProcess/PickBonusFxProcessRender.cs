@@ -12,8 +12,8 @@ namespace GameLogic
             PickBonusStateFxProcess = stateFxProcess;
             StartPosition = startPosition;
             EndPosition = endPosition;
-            StartPosition.z = -4.3f;
-            EndPosition.z = -4.3f;
+            StartPosition.z = -GridHelper.LayerBonus;
+            EndPosition.z = -GridHelper.LayerBonus;
         }
 
         public override void OnStartProcess()

@@ -17,16 +17,16 @@ namespace GameLogic
             ResourceReferenceManager = resourceReferenceManager;
             CellEmptyGameObject = RenderHelper.CreateGameObject("Gameplay/CellEmptyBluePref");
             CellEmptyGameObject.transform.SetParent(gridGameObject.transform);
-            CellEmptyGameObject.transform.localPosition = GridHelper.ToVector3Local(CellCoord, 0f);
+            CellEmptyGameObject.transform.localPosition = GridHelper.ToVector3Local(CellCoord, GridHelper.LayerCellEmpty);
             CellEmptyGameObject.transform.localScale = RenderHelper.FloatToScale(1f);
             CellColorGameObject = RenderHelper.CreateGameObject("Gameplay/CellColorPref");
             CellColorGameObject.transform.SetParent(gridGameObject.transform);
-            CellColorGameObject.transform.localPosition = GridHelper.ToVector3Local(CellCoord, 1f);
+            CellColorGameObject.transform.localPosition = GridHelper.ToVector3Local(CellCoord, GridHelper.LayerCellColor);
             CellColorGameObject.transform.localScale = RenderHelper.FloatToScale(1f);
             CellColorGameObject.SetActive(false);
             CellUnknownGameObject = RenderHelper.CreateGameObject("Gameplay/CellUnknownPref");
             CellUnknownGameObject.transform.SetParent(gridGameObject.transform);
-            CellUnknownGameObject.transform.localPosition = GridHelper.ToVector3Local(CellCoord, 1.1f);
+            CellUnknownGameObject.transform.localPosition = GridHelper.ToVector3Local(CellCoord, GridHelper.LayerCellUnknown);
             CellUnknownGameObject.transform.localScale = RenderHelper.FloatToScale(1f);
             CellUnknownGameObject.SetActive(false);
         }

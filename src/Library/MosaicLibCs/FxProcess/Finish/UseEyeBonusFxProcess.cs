@@ -29,8 +29,8 @@ public class UseEyeBonusFxProcessRender : FxProcessRender {
         this.UseEyeBonusStateFxProcess = stateFxProcess;
         this.StartPosition = startPosition;
         this.EndPosition = endPosition;
-        this.StartPosition.z = -4.3f;
-        this.EndPosition.z = -4.3f;
+        this.StartPosition.z = -GridHelper.LayerBonus;
+        this.EndPosition.z = -GridHelper.LayerBonus;
     }
 
     public override void OnStartProcess() {

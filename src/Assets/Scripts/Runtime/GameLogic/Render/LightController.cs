@@ -84,19 +84,19 @@ namespace GameLogic
 
 		public void Set(Index2<LevelGrid> cellCoord)
 		{
-			BorderLightVerticalGameObject.transform.localPosition = GridHelper.ToVector3Local(-0.5f, cellCoord.Column, 0.7f);
-			BorderLightHorizontalGameObject.transform.localPosition = GridHelper.ToVector3Local(cellCoord.Row, -0.5f, 0.7f);
+			BorderLightVerticalGameObject.transform.localPosition = GridHelper.ToVector3Local(-0.5f, cellCoord.Column, GridHelper.LayerLight);
+			BorderLightHorizontalGameObject.transform.localPosition = GridHelper.ToVector3Local(cellCoord.Row, -0.5f, GridHelper.LayerLight);
 
-			RowLightGameObject1.transform.localPosition = GridHelper.ToVector3Local(cellCoord.Row, -0.5f, 0.7f);
+			RowLightGameObject1.transform.localPosition = GridHelper.ToVector3Local(cellCoord.Row, -0.5f, GridHelper.LayerLight);
 			RowLightGameObject1.transform.localScale = new Vector3(cellCoord.Column, 1.0f, 1.0f);
 
-			RowLightGameObject2.transform.localPosition = GridHelper.ToVector3Local(cellCoord.Row, cellCoord.Column + 0.5f, 0.7f);
+			RowLightGameObject2.transform.localPosition = GridHelper.ToVector3Local(cellCoord.Row, cellCoord.Column + 0.5f, GridHelper.LayerLight);
 			RowLightGameObject2.transform.localScale = new Vector3(LevelGrid.ColumnCount - cellCoord.Column - 1, 1.0f, 1.0f);
 
-			ColumnLightGameObject1.transform.localPosition = GridHelper.ToVector3Local(-0.5f, cellCoord.Column, 0.7f);
+			ColumnLightGameObject1.transform.localPosition = GridHelper.ToVector3Local(-0.5f, cellCoord.Column, GridHelper.LayerLight);
 			ColumnLightGameObject1.transform.localScale = new Vector3(1.0f, cellCoord.Row, 1.0f);
 
-			ColumnLightGameObject2.transform.localPosition = GridHelper.ToVector3Local(cellCoord.Row + 0.5f, cellCoord.Column, 0.7f);
+			ColumnLightGameObject2.transform.localPosition = GridHelper.ToVector3Local(cellCoord.Row + 0.5f, cellCoord.Column, GridHelper.LayerLight);
 			ColumnLightGameObject2.transform.localScale = new Vector3(1.0f, LevelGrid.RowCount - cellCoord.Row - 1, 1.0f);
 
 			BorderLightVerticalGameObject.SetActive(true);

@@ -55,8 +55,8 @@ namespace GameLogic
 			else
 			{
 				GameObject.SetActive(true);
-				GameObject.GetComponent<LineRenderer>().SetPosition(0, MosaicSceneHierarchy.LocalPositionToWorldPosition(GridHelper.ToVector3Local(left.x - 0.5f - 0.2f, left.y - 0.5f + 0.2f, 0.2f)));
-				GameObject.GetComponent<LineRenderer>().SetPosition(1, MosaicSceneHierarchy.LocalPositionToWorldPosition(GridHelper.ToVector3Local(right.x - 0.5f + 0.2f, right.y - 0.5f - 0.2f, 0.2f)));
+				GameObject.GetComponent<LineRenderer>().SetPosition(0, MosaicSceneHierarchy.LocalPositionToWorldPosition(GridHelper.ToVector3Local(left.x - 0.5f - 0.2f, left.y - 0.5f + 0.2f, GridHelper.LayerLineSpecular)));
+				GameObject.GetComponent<LineRenderer>().SetPosition(1, MosaicSceneHierarchy.LocalPositionToWorldPosition(GridHelper.ToVector3Local(right.x - 0.5f + 0.2f, right.y - 0.5f - 0.2f, GridHelper.LayerLineSpecular)));
 			}
 		}
 
