@@ -136,7 +136,7 @@ namespace Tests
 
         static ProfileManager Profile => MainMono._stateMachine.StateMachineData.ProfileManager;
 
-        static LevelNumber PuzzleOf(int level) => new LevelNumber(new Index1<LevelSet>(level), new Index1<SublevelSet>(8));
+        static LevelNumber PuzzleOf(int level) => new LevelNumber(new Index1<LevelSet>(level), GameplayHelper.PuzzleSubevelIndex);
 
         // Puts the mouse over the centre of the puzzle cell, where the camera ray meets the tile colliders.
         static void MouseAt(int row, int column)

@@ -72,7 +72,7 @@ namespace Tests
             Assert.Equal(data.GetLocalizedNumber(data.ProfileManager.CurrentProfile.Money), game.Text("Canvas/PuzzleWinPanelGui/MoneyPanelGui/MoneyCount"));
             game.Click("Canvas/PuzzleWinPanelGui/OkButton");
             game.RunUntil(() => game.Scene == "levelMenuState");
-            var sublevel = new LevelNumber(new Index1<LevelSet>(level), new Index1<SublevelSet>(8));
+            var sublevel = new LevelNumber(new Index1<LevelSet>(level), GameplayHelper.PuzzleSubevelIndex);
             Assert.Equal(SublevelStateType.Completed, data.ProfileManager.GetSublevelStateTypeLogic(sublevel));
             Assert.Equal(3, data.ProfileManager.GetSublevelStarLogic(sublevel));
             Assert.Contains("\"money\":" + data.ProfileManager.CurrentProfile.Money, System.IO.File.ReadAllText(System.IO.Path.Combine(game.DataPath, "ProfileRecord_0.txt")));

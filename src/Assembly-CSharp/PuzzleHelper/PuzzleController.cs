@@ -173,7 +173,7 @@ namespace GameLogic
         {
             var existReward = StateMachineData.ProfileManager.ExistMoneyReward(LevelNumber);
             var beginMoney = StateMachineData.ProfileManager.CurrentProfile.Money;
-            StateMachineData.ProfileManager.CompleteSublevel(LevelNumber, 3);
+            StateMachineData.ProfileManager.CompleteSublevel(LevelNumber, GameplayHelper.MaxStar);
             var endMoney = StateMachineData.ProfileManager.CurrentProfile.Money;
 
             PuzzleCompletedPanelGui.Hide();

@@ -464,7 +464,7 @@ namespace GameLogic
         private bool IsLevelCompletedPerfect(LevelNumber levelNumber)
         {
             var state = GetSublevelState(levelNumber);
-            return state != null && state.StarLogic == 3 && state.StateTypeLogic == SublevelStateType.Completed;
+            return state != null && state.StarLogic == GameplayHelper.MaxStar && state.StateTypeLogic == SublevelStateType.Completed;
         }
 
         public int GetBonusUpgradePrice(BonusType bonusType)
@@ -646,7 +646,7 @@ namespace GameLogic
                 foreach (var sublevelIndex in SetInfoHelper.SublevelSet)
                 {
                     var levelNumber = new LevelNumber(levelIndex, sublevelIndex);
-                    CompleteSublevel(levelNumber, 3);
+                    CompleteSublevel(levelNumber, GameplayHelper.MaxStar);
                     SyncSublevel(levelNumber);
                 }
             }

@@ -337,7 +337,7 @@ namespace GameLogic
                 close = true;
                 foreach (var sublevelIndex in SetInfoHelper.SublevelSet)
                 {
-                    StateMachineData.ProfileManager.CompleteSublevel(new LevelNumber(LevelIndex, sublevelIndex), 3);
+                    StateMachineData.ProfileManager.CompleteSublevel(new LevelNumber(LevelIndex, sublevelIndex), GameplayHelper.MaxStar);
                 }
                 GameplayHelper.SetLevelMenuState(StateMachine, StateMachineData.ProfileManager);
             }
@@ -373,13 +373,13 @@ namespace GameLogic
         {
             var levelNumber = new LevelNumber(LevelIndex, sublevelIndex);
             var visibility = StateMachineData.ProfileManager.GetSublevelStateTypeLogic(levelNumber);
-            var canCheat = visibility != SublevelStateType.Hidden && StateMachineData.ProfileManager.GetSublevelStarLogic(levelNumber) != 3;
+            var canCheat = visibility != SublevelStateType.Hidden && StateMachineData.ProfileManager.GetSublevelStarLogic(levelNumber) != GameplayHelper.MaxStar;
             if (canCheat)
             {
                 if (UnityEngine.GUILayout.Button("Complete  " + GameplayHelper.GetSublevelTotalNumber(levelNumber), UnityEngine.GUILayout.Width(200f), UnityEngine.GUILayout.Height(50f)))
                 {
                     close = true;
-                    StateMachineData.ProfileManager.CompleteSublevel(levelNumber, 3);
+                    StateMachineData.ProfileManager.CompleteSublevel(levelNumber, GameplayHelper.MaxStar);
                     GameplayHelper.SetLevelMenuState(StateMachine, StateMachineData.ProfileManager);
                 }
                 UnityEngine.GUILayout.Space(10f);
