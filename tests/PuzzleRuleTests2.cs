@@ -15,7 +15,7 @@ namespace Tests
         private static Index2<RightCoord> Right(int row, int column) => new Index2<RightCoord>(row, column);
 
         // Every tile back home except the two given, which trade places.
-        private static void Identity(Array2<RightCoord, Index2<RealCoord>> array, Index2<RightCoord> a, Index2<RightCoord> b)
+        private static void SolvedExceptSwap(Array2<RightCoord, Index2<RealCoord>> array, Index2<RightCoord> a, Index2<RightCoord> b)
         {
             foreach (var i in array.TraverseIndex())
             {
@@ -64,7 +64,7 @@ namespace Tests
         public void SortingSwapsOrthogonalNeighboursOnly()
         {
             var p = new Puzzle7Progress(new Random(1), new Puzzle7StartSettings(3, 3, Level));
-            Identity(p.Array, Right(1, 1), Right(1, 2));
+            SolvedExceptSwap(p.Array, Right(1, 1), Right(1, 2));
             Assert.True(p.CanMove(Real(1, 1), Real(0, 1)));
             Assert.False(p.CanMove(Real(1, 1), Real(0, 0)));
             Assert.False(p.CanMove(Real(1, 0), Real(1, 2)));
@@ -79,7 +79,7 @@ namespace Tests
         public void PushSwapsTheSelectedTileWithOneInItsRowOrColumn()
         {
             var p = new Puzzle8Progress(new Random(1), new Puzzle8StartSettings(100, 3, 3, Level));
-            Identity(p.Array, Right(0, 0), Right(2, 0));
+            SolvedExceptSwap(p.Array, Right(0, 0), Right(2, 0));
             Assert.False(p.CanMove(Right(0, 0)));
 
             p.Select(Right(0, 0));
@@ -104,7 +104,7 @@ namespace Tests
             var p = new Puzzle9Progress(new Random(3), new Puzzle9StartSettings(100, 4, 4, Level));
             Assert.All(p.SetInfoRight, i => Assert.Equal((i.Row + i.Column) % 2, (p.Array[i].Row + p.Array[i].Column) % 2));
 
-            Identity(p.Array, Right(0, 0), Right(1, 1));
+            SolvedExceptSwap(p.Array, Right(0, 0), Right(1, 1));
             Assert.False(p.CanMove(Real(0, 0), Real(0, 1)));
             Assert.False(p.CanMove(Real(0, 0), Real(2, 2)));
             Assert.True(p.CanMove(Real(2, 0), Real(1, 1)));
@@ -120,7 +120,7 @@ namespace Tests
             Assert.All(Enumerable.Range(0, 3), c => Assert.Equal(Real(0, c), p.Array[Right(0, c)]));
             Assert.Equal(6, p.SetInfoRight.Where(i => i.Row > 0).Select(i => p.Array[i]).Distinct().Count(i => i.Row > 0));
 
-            Identity(p.Array, Right(2, 1), Right(1, 1));
+            SolvedExceptSwap(p.Array, Right(2, 1), Right(1, 1));
             Assert.True(p.FindIndex(Real(0, 1)).IsNothing);
             p.StartDrag(Right(1, 1));
             Assert.True(p.IsDrag());

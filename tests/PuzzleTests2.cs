@@ -84,7 +84,7 @@ namespace Tests
         {
             using var game = GameHarness.OpenPuzzle(6);
             var p = GameHarness.PuzzleProgress<Puzzle6Progress>();
-            Solve(() => PuzzleMoves2.Next6(p), move =>
+            Solve(() => PuzzleMoves.Next6(p), move =>
             {
                 var cell = new Index2<RealCoord>(p.RowArray[new Index1<RightRow>(move.Tile.Row)].Value, p.ColumnArray[new Index1<RightColumn>(move.Tile.Column)].Value);
                 var step = move.Horizontal ? new Vector2(move.Shift, 0) : new Vector2(0, -move.Shift);
@@ -115,7 +115,7 @@ namespace Tests
             using var game = GameHarness.OpenPuzzle(7);
             var p = GameHarness.PuzzleProgress<Puzzle7Progress>();
             ReleaseOffTheBoard(game, () => p.Array.ToList(), new Index2<RealCoord>(0, 1));
-            Solve(() => PuzzleMoves2.Next7(p), move => Drag(game, move.Item1, Step(move.Item1, move.Item2)));
+            Solve(() => PuzzleMoves.Next7(p), move => Drag(game, move.Item1, Step(move.Item1, move.Item2)));
             Win(game, 7);
         }
 
@@ -124,7 +124,7 @@ namespace Tests
         {
             using var game = GameHarness.OpenPuzzle(8);
             var p = GameHarness.PuzzleProgress<Puzzle8Progress>();
-            Solve(() => PuzzleMoves2.Next8(p), move =>
+            Solve(() => PuzzleMoves.Next8(p), move =>
             {
                 Drag(game, p.Array[move.Item1]);
                 Drag(game, p.Array[move.Item2]);
@@ -138,7 +138,7 @@ namespace Tests
             using var game = GameHarness.OpenPuzzle(9);
             var p = GameHarness.PuzzleProgress<Puzzle9Progress>();
             ReleaseOffTheBoard(game, () => p.Array.ToList(), new Index2<RealCoord>(1, 1));
-            Solve(() => PuzzleMoves2.Next9(p), move => Drag(game, move.Item1, Step(move.Item1, move.Item2)));
+            Solve(() => PuzzleMoves.Next9(p), move => Drag(game, move.Item1, Step(move.Item1, move.Item2)));
             Win(game, 9);
         }
 
@@ -147,7 +147,7 @@ namespace Tests
         {
             using var game = GameHarness.OpenPuzzle(10);
             var p = GameHarness.PuzzleProgress<Puzzle10Progress>();
-            Solve(() => PuzzleMoves2.Next10(p), move => Drag(game, move.Item1, Step(move.Item1, new Index2<RealCoord>(1, move.Item2))));
+            Solve(() => PuzzleMoves.Next10(p), move => Drag(game, move.Item1, Step(move.Item1, new Index2<RealCoord>(1, move.Item2))));
             if (!p.Complete)
             {
                 // a shuffle that came out solved is checked at the end of any drop
@@ -158,7 +158,7 @@ namespace Tests
     }
 
     // The next move towards the solution, read from a puzzle's Progress (puzzles 6 to 10); null when solved.
-    public static class PuzzleMoves2
+    public static class PuzzleMoves
     {
         // 6: drag the row or column of Tile by Shift (joined neighbours go along).
         public sealed class Drag6
